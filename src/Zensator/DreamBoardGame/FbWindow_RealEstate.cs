@@ -137,9 +137,8 @@ namespace Zensator.DreamBoardGame
                             else if (!current_node._build_hotel)
                                 Setting._build_img.sprite = Setting._hotel_icon;
 
-                            // Building is priced at the estate's full buy price, and the buy
-                            // button is the one gated here.
-                            Setting._btn_buy.interactable = CurrentBoardGame.CurrentPlayer.CheckMoney(node.DataInfo.Buy);
+                            // Building is priced at the estate's full buy price.
+                            Setting._btn_build.interactable = CurrentBoardGame.CurrentPlayer.CheckMoney(node.DataInfo.Buy);
                         }
 
                         break;
@@ -180,6 +179,7 @@ namespace Zensator.DreamBoardGame
                 if (CurrentBoardGame.CurrentPlayer.CheckMoney(royalty))
                 {
                     CurrentBoardGame.CurrentPlayer.PayMoney(royalty);
+                    node.Owner.AddMoney(royalty);
                 }
                 
                 gameObject.SetActive(false);
