@@ -1,0 +1,157 @@
+// Replaces DOTween's shortcut extensions (DG.Tweening) on Transform, SpriteRenderer and CanvasGroup.
+using System;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
+        }
+
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                Vector3 from = target.localScale;
+                Vector3 to = rel ? Add(from, endValue) : endValue;
+                return (k, r) => target.localScale = Lerp(from, to, k);
+            });
+        }
+
+        public static Tweener DOScaleX(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                float from = target.localScale.x;
+                float to = rel ? from + endValue : endValue;
+                return (k, r) =>
+                {
+                    Vector3 s = target.localScale;
+                    s.x = from + (to - from) * k;
+                    target.localScale = s;
+                };
+            });
+        }
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                Vector3 from = target.localPosition;
+                Vector3 to = rel ? Add(from, endValue) : endValue;
+                return (k, r) => target.localPosition = Lerp(from, to, k);
+            });
+        }
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                float from = target.localPosition.x;
+                float to = rel ? from + endValue : endValue;
+                return (k, r) =>
+                {
+                    Vector3 p = target.localPosition;
+                    p.x = from + (to - from) * k;
+                    target.localPosition = p;
+                };
+            });
+        }
+
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                float from = target.localPosition.y;
+                float to = rel ? from + endValue : endValue;
+                return (k, r) =>
+                {
+                    Vector3 p = target.localPosition;
+                    p.y = from + (to - from) * k;
+                    target.localPosition = p;
+                };
+            });
+        }
+
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                Quaternion from = target.localRotation;
+                Quaternion to = rel ? from * Quaternion.Euler(endValue) : Quaternion.Euler(endValue);
+                return (k, r) => target.localRotation = Quaternion.Slerp(from, to, k);
+            });
+        }
+
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                Quaternion from = target.rotation;
+                Quaternion to = rel ? from * Quaternion.Euler(endValue) : Quaternion.Euler(endValue);
+                return (k, r) => target.rotation = Quaternion.Slerp(from, to, k);
+            });
+        }
+
+        // Moves toward endValue (eased) while making numJumps arcs of height jumpPower (linear time).
+        public static Tweener DOJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
+        {
+            int jumps = Math.Max(1, numJumps);
+            return new Tweener(target, duration, rel =>
+            {
+                Vector3 from = target.position;
+                Vector3 to = rel ? Add(from, endValue) : endValue;
+                return (k, r) =>
+                {
+                    Vector3 p = Lerp(from, to, k);
+                    float phase = r * jumps - (float)Math.Floor(r * jumps);
+                    p.y += jumpPower * 4 * phase * (1 - phase);
+                    target.position = p;
+                };
+            });
+        }
+
+        public static int DOKill(this Transform target)
+        {
+            return DOTween.Kill(target);
+        }
+
+        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                float from = target.color.a;
+                float to = rel ? from + endValue : endValue;
+                return (k, r) =>
+                {
+                    Color c = target.color;
+                    c.a = from + (to - from) * k;
+                    target.color = c;
+                };
+            });
+        }
+
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                float from = target.alpha;
+                float to = rel ? from + endValue : endValue;
+                return (k, r) => target.alpha = from + (to - from) * k;
+            });
+        }
+
+        private static Vector3 Add(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        }
+
+        private static Vector3 Lerp(Vector3 a, Vector3 b, float k)
+        {
+            return new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine: UnityEngine.Texture, Texture2D and Sprite (sizes and names only, no pixels).
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public Texture()
+        {
+        }
+
+        public Texture(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; set; }
+
+        public int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) : base(width, height)
+        {
+        }
+    }
+
+    public class Sprite : Object
+    {
+    }
+}
