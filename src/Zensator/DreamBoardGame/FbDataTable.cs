@@ -1,4 +1,3 @@
-using Zensator.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

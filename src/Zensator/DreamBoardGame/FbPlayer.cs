@@ -229,7 +229,7 @@ namespace Zensator.DreamBoardGame
             _nextNodeIndex = nextidx;
         }
 
-        public IEnumerator JumpToNode(int targetNodeIndex, bool salary)
+        public IEnumerator JumpToNode(int targetNodeIndex, bool salary = false)
         {
             _targetNodeIndex = targetNodeIndex;
             var node = CurrentBoardGame.GetNode(targetNodeIndex);
@@ -393,17 +393,16 @@ namespace Zensator.DreamBoardGame
 
         public void GameOver()
         {
+            // The rank sprite is chosen from players still in, before this player counts as out,
+            // e.g. 4 players with 0 out gives index 3, the last place.
+            _ui_rank.sprite = Scene_BoardGame.Setting.RankImgs[CurrentBoardGame.PlayerCount - CurrentBoardGame.GameOverPlayerCount - 1];
+
             _game_over = true;
             _ui_gameover.transform.gameObject.SetActive(true);
             _ui_sad.transform.gameObject.SetActive(true);
-
-            // The rank sprite is chosen from players still in; this assumes GameOverPlayerCount
-            // does not yet count this player, e.g. 4 players with 0 out gives index 3, the last
-            // place.
-            _ui_rank.sprite = Scene_BoardGame.Setting.RankImgs[CurrentBoardGame.PlayerCount - CurrentBoardGame.GameOverPlayerCount - 1];
         }
 
-        public bool BuyEstate(bool sale)
+        public bool BuyEstate(bool sale = false)
         {
             var node = CurrentNode as FbBoardNode_Estate;
             var d = node.DataInfo;

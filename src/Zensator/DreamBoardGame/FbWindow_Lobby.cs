@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using Zensator.Tweening;
 using UnityEngine.UI;
 
 namespace Zensator.DreamBoardGame

@@ -1,0 +1,8 @@
+namespace Zensator.DreamBoardGame
+{
+    public interface IParticle
+    {
+        void Rot();
+        void DeActive();
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Zensator
+{
+    /// <summary>
+    /// Base of a data table row.
+    /// </summary>
+    [Serializable]
+    public class JDataInfo
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Zensator.Network
+{
+    public enum eWebRequestMethod
+    {
+        Get,
+        Post,
+        Put,
+        Patch,
+        Delete,
+    }
+}
