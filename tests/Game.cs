@@ -127,6 +127,8 @@ namespace Tests
             Board.DiceManager._use_debug_dice = true;
             Board.DiceManager._debug_dice_value = value;
             Board.DiceManager._debug_double = isDouble;
+            // With this seed the two dice show 3 and 5: no double unless asked for.
+            UnityEngine.Random.InitState(0);
             Assert.True(Commands.Click("Dice"));
         }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
         const float Restitution = 0.3f;
         const float MinBounceSpeed = 0.5f;
         const float ContactFriction = 8f;      // per second, on horizontal speed and spin while touching
-        const float MaxAngularSpeed = 7f;      // Unity's default maxAngularVelocity
+        const float MaxAngularSpeed = 50f;     // Unity's default maxAngularVelocity
         const float RestLinearSpeed = 0.25f;
         const float RestAngularSpeed = 0.5f;
         const int RestStepsToSleep = 5;
@@ -149,6 +149,9 @@ namespace UnityEngine
                     t.position = t.position + new Vector3(0f, top - box.min.y, 0f);
                     if (v.y < 0f)
                     {
+                        // A bounce tips the body over another axis, so that it tumbles.
+                        if (v.y < -MinBounceSpeed)
+                            w = new Vector3(w.y, w.z, w.x);
                         v.y = -v.y * Restitution;
                         if (v.y < MinBounceSpeed)
                             v.y = 0f;
