@@ -59,5 +59,302 @@ namespace Tests
             Game.Until(() => Game.Board.CurrentPlayer == Game.Other);
             Game.Until(() => Game.Board.GetNode(3).Owner == Game.Other);
         }
+
+        [Fact]
+        public void Lobby_LogsInOnTheServerOpensTheStageAndExits()
+        {
+            Game.Start("http://localhost/?uuid=lobby1");
+            Assert.True(Commands.Click("Play"));
+            Game.Settle();
+
+            Assert.True(NetworkManager.isLogin);
+            Assert.False(NetworkManager.isGuestLogin);
+            Assert.Contains("game/login lobby1", Game.Server.Received);
+            Assert.Contains("game/get/prog/detail lobby1", Game.Server.Received);
+            Assert.True(Commands.Click("StageSelect"));
+            Assert.True(Commands.Click("Stage4"));
+            Assert.Equal(4, Game.Board.Stage);
+
+            Assert.True(Commands.Click("Pause"));
+            Assert.True(Commands.Click("Close"));
+            Assert.True(Commands.Click("Exit"));
+            Game.Settle();
+            Assert.True(Engine.QuitRequested);
+            Assert.Contains("game/quit lobby1", Game.Server.Received);
+        }
+
+        [Fact]
+        public void BuyEstate_RightAnswerHalvesThePriceAndBuys()
+        {
+            Game.Start();
+            Game.Enter(1);
+            var node = (FbBoardNode_Estate)Game.RollTo(1);
+            Game.Answer(true);
+
+            Assert.Equal("10,000", Game.Text("SalePrice"));
+            Assert.True(Commands.Click("Buy"));
+            Assert.Same(Game.Me, node.Owner);
+            Assert.Equal(490000, Game.Me.CurrentMoney);
+            Assert.Equal("1", Game.Text("P1Estate"));
+            Assert.NotNull(node.GetComponentInChildren<FbEffectLine>());
+            Assert.Equal(1, Game.Board.Players.Count(p => p.GetCapital(eBoardNodeType.Estate).Length == 1));
+        }
+
+        [Fact]
+        public void Rent_WrongAnswerPaysTheFullRentToTheOwner()
+        {
+            Game.Start();
+            Game.Enter(1);
+            Game.Until(() => Game.Shown("Dice"));
+            Game.Board.GetNode(1).Owner = Game.Other;
+            Game.RollTo(1);
+            Game.Answer(false);
+
+            Assert.Equal("5,000", Game.Text("PayPrice"));
+            Assert.True(Commands.Click("Pay"));
+            Assert.Equal(495000, Game.Me.CurrentMoney);
+            Assert.Equal(505000, Game.Other.CurrentMoney);
+        }
+
+        [Fact]
+        public void Build_OwnEstateBuildsAVilla()
+        {
+            Game.Start();
+            Game.Enter(1);
+            var node = (FbBoardNode_Estate)Game.RollTo(1);
+            Game.Answer(false);
+            Assert.True(Commands.Click("Buy"));
+            // Landing again on one's own estate.
+            node.PlayAction(Game.Me);
+
+            Assert.True(Game.Shown("BuildPanel"));
+            Assert.True(Commands.Click("Build"));
+            Assert.True(node._build_villa);
+            Assert.True(node._villa.gameObject.activeSelf);
+            Assert.Equal(460000, Game.Me.CurrentMoney);
+            Assert.Equal("1", Game.Text("P1House"));
+        }
+
+        [Fact]
+        public void Chance_TheCardShownAppliesOnOk()
+        {
+            Game.Start();
+            Game.Enter(1);
+            Game.RollTo(4);
+            var cards = Game.Board_Scene.Window_Chance._subwindows;
+            int card = System.Array.FindIndex(cards, c => c.activeSelf);
+            Assert.Single(cards, c => c.activeSelf);
+
+            Assert.True(Commands.Click("ChanceOK"));
+            int[] change = { -10000, 20000, 10000, -10000, 0, 0, 0, 0 };
+            Assert.Equal(500000 + change[card], Game.Me.CurrentMoney);
+            Assert.False(Game.Board_Scene.Window_Chance.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void Vacation_LocksThreeTurnsAndADoubleFrees()
+        {
+            Game.Start();
+            Game.Enter(1);
+            Game.RollTo(8);
+
+            Assert.Equal(3, Game.Me._turn_lock);
+            Assert.Equal("남은 턴 3/3", Game.Text("VacationInfo"));
+            Game.Board.DiceManager._debug_double = true;
+            Assert.True(Commands.Click("VacationOK"));
+            Game.Until(() => Game.Me._turn_lock == 0);
+        }
+
+        [Fact]
+        public void Travel_FliesToTheTappedSquarePastStart()
+        {
+            Game.Start();
+            Game.Enter(1);
+            Game.RollTo(24);
+            Assert.True(Game.Shown("TravelBody"));
+            Assert.True(Commands.Click("EventOK"));
+
+            Assert.True(Commands.Tap("4_24"));
+            Assert.True(Commands.Tap("1_05"));
+            Game.Until(() => Game.Me.CurrentNode.NodeIndex == 5 && Game.Board_Scene.Window_Quiz.gameObject.activeSelf);
+            Assert.Equal(530000, Game.Me.CurrentMoney);
+        }
+
+        [Fact]
+        public void Savings_DepositsIntoThePot()
+        {
+            Game.Start();
+            Game.Enter(1);
+            Game.RollTo(16);
+
+            Assert.Equal(10000, Game.Board.Setting._current_save_money);
+            Assert.Equal(490000, Game.Me.CurrentMoney);
+            Assert.Equal("쌓인 금액 : 10000만원", Game.Text("SavingInfo"));
+        }
+
+        [Fact]
+        public void Result_AfterThirtyTurnsShowsTheWinAndSendsTheStars()
+        {
+            Game.Start("http://localhost/?uuid=result1");
+            Assert.True(Commands.Click("Play"));
+            Game.Settle();
+            Assert.True(Commands.Click("StageSelect"));
+            Assert.True(Commands.Click("Stage1"));
+            Game.RollTo(2);
+            Game.Board._turn = 30;
+            Game.Answer(false);
+            Assert.True(Commands.Click("EstateClose"));
+            Game.Until(() => Game.Shown("Window_Result"));
+            Game.Settle();
+
+            Assert.True(Game.Shown("Win"));
+            Assert.Equal("500,000", Game.Text("Gold"));
+            Assert.True(Game.Shown("Star3"));
+            Assert.Contains("game/stage/clear result1", Game.Server.Received);
+            Assert.Contains("game/prog/detail/save result1", Game.Server.Received);
+        }
+
+        [Fact]
+        public void PauseAndRestart_StopTimeAndRebuildTheBoard()
+        {
+            Game.Start();
+            Game.Enter(1);
+            Assert.True(Commands.Click("Pause"));
+            Assert.Equal(0, Time.timeScale);
+            Assert.True(Commands.Click("Reset"));
+            Assert.Equal(1, Time.timeScale);
+
+            var board = Game.Board;
+            board.ChangeState(FbBoardGame.eBoardGameState.Result);
+            Assert.True(Commands.Click("Restart"));
+            Assert.NotSame(board, Game.Board);
+            Game.Board.ChangeState(FbBoardGame.eBoardGameState.Result);
+            Assert.True(Commands.Click("ResultClose"));
+            Assert.True(FbRoot.Instance.Scene_Lobby.gameObject.activeSelf);
+            Assert.Equal(0, FbNetDataCenter.Stage);
+        }
+
+        [Fact]
+        public void Inventory_OneSlotAnItemAndTheSelectionToggles()
+        {
+            Game.Start();
+            Game.Enter(1);
+            var window = Game.Board_Scene.Window_BoardGame;
+
+            Assert.True(window.AddItem(eItemType.Hipath));
+            Assert.False(window.AddItem(eItemType.Hipath));
+            Assert.True(window.RemoveItem(eItemType.Hipath));
+            Assert.False(window.RemoveItem(eItemType.Hipath));
+            Assert.True(Commands.Click("Slot1"));
+            Assert.NotNull(FbListItem_InventorySlot.Selected);
+            Assert.True(Commands.Click("Slot1"));
+            Assert.Null(FbListItem_InventorySlot.Selected);
+        }
+
+        [Fact]
+        public void MessageBox_ShowsTheTextAndOkCallsBack()
+        {
+            Game.Start();
+            var pressed = new System.Collections.Generic.List<Zensator.eMessageBoxButton>();
+            Game.Board_Scene.ShowMessageBox(Zensator.eMessageBoxType.OK, "hello", pressed.Add);
+
+            Assert.Equal("hello", Game.Text("MessageText"));
+            Assert.True(Commands.Click("OK"));
+            Assert.Equal(new[] { Zensator.eMessageBoxButton.OK }, pressed);
+            Assert.False(Game.Shown("MessageBox"));
+            Game.Board_Scene.ShowErrorMessage("error");
+            Game.Board_Scene.CloseMessageBox();
+            Assert.False(Game.Shown("MessageBox"));
+        }
+
+        [Fact]
+        public void GameSpeed_PauseStopsTimeAndResumesAtTheLastSpeed()
+        {
+            Game.Start();
+            Game.Board_Scene.SetTimeScale(2);
+            Game.Board_Scene.Pause(true);
+            float before = Time.time;
+            Engine.Step(5);
+
+            Assert.Equal(before, Time.time);
+            Game.Board_Scene.Pause(false);
+            Assert.Equal(2, Time.timeScale);
+        }
+
+        [Fact]
+        public void Camera_DragOrbitsExceptOverUiAndResetRestores()
+        {
+            Game.Start();
+            Game.Enter(1);
+            var camera = FbRoot.Instance.GameSetting._camera.transform;
+            Game.Until(() => Game.Shown("Dice"));
+            var start = camera.rotation;
+
+            Commands.Drag(640, 360, 700, 360);
+            Assert.Equal(start, camera.rotation);
+            Commands.Drag(100, 100, 300, 100);
+            Assert.NotEqual(start, camera.rotation);
+            Assert.Equal(20, camera.position.y, 3);
+            FbRoot.Instance.GameSetting._camera.Reset(Game.Board.Setting.BoardNodeRoot);
+            Assert.Equal(start, camera.rotation);
+        }
+
+        [Fact]
+        public void Background_QuadPlacedScaledAndDrifting()
+        {
+            Game.Start();
+            var background = Camera.main.GetComponent<ZALRELIO.Background2D>();
+            var quad = background.BackgroundObject.transform;
+            var material = quad.GetComponent<MeshRenderer>().sharedMaterial;
+
+            Assert.Equal("Background_0", quad.name);
+            Assert.Same(Camera.main.transform, quad.parent);
+            Assert.Equal(Camera.main.farClipPlane, quad.localPosition.z, 3);
+            Assert.Equal(16, quad.localScale.y, 3);
+            Assert.Equal(16 * Camera.main.aspect, quad.localScale.x, 3);
+            Assert.Equal(0.5f, material.GetFloat("_IntensityGradient"));
+            Assert.Equal(2, material.GetFloat("_CountColors"));
+            Assert.Equal(Color.white, material.GetColor("_GradientColor1"));
+
+            background.CircleMove = true;
+            background.RadiusX = 1;
+            background.SpeedCircleMove = 1;
+            Engine.Run(1);
+            Assert.NotEqual(0, quad.localPosition.x, 3);
+        }
+
+        [Fact]
+        public void Effects_BannersRisingMoneyPanelsGizmosAndSounds()
+        {
+            Game.Start();
+            Game.Enter(1);
+            Game.Until(() => Game.Shown("MyTurn"));
+            Game.Until(() => !Game.Shown("TurnUI"));
+
+            Game.Me.AddMoney(1000);
+            var rising = Engine.AllObjects.Last(go => go.name.StartsWith("EffectText"));
+            Assert.Equal("+1,000", rising.GetComponent<UnityEngine.UI.Text>().text);
+            float y = rising.transform.localPosition.y;
+            Engine.Run(1);
+            Assert.True(rising.transform.localPosition.y > y);
+            Engine.Run(1.5f);
+            Assert.True(rising == null);
+            Assert.Contains("[Sound] Coin", Game.Log);
+
+            Assert.True(Commands.Click("Pause"));
+            Assert.True(Game.Shown("PauseDim"));
+            Assert.Contains("[Sound] Button", Game.Log);
+
+            var line = new GameObject("Line").AddComponent<TestLine>();
+            line.Lines = Enumerable.Range(0, 4).Select(i => new GameObject("P" + i).transform).ToArray();
+            line.Lines[2].position = Vector3.one;
+            Engine.DrawGizmos();
+            Assert.Equal(4, Gizmos.Lines.Count(l => l.color == Color.red));
+
+            var mark = new GameObject("Mark").AddComponent<ParticleRandMark>();
+            new GameObject("Child").transform.SetParent(mark.transform);
+            mark.Rot();
+            Assert.Equal(new Vector3(1.5f, 1, 1), mark.transform.GetChild(0).localScale);
+        }
     }
 }
