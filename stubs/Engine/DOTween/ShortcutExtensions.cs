@@ -16,8 +16,8 @@ namespace DG.Tweening
             return new Tweener(target, duration, rel =>
             {
                 Vector3 from = target.localScale;
-                Vector3 to = rel ? Add(from, endValue) : endValue;
-                return (k, r) => target.localScale = Lerp(from, to, k);
+                Vector3 to = rel ? from + endValue : endValue;
+                return (k, r) => target.localScale = Vector3.Lerp(from, to, k);
             });
         }
 
@@ -41,8 +41,8 @@ namespace DG.Tweening
             return new Tweener(target, duration, rel =>
             {
                 Vector3 from = target.localPosition;
-                Vector3 to = rel ? Add(from, endValue) : endValue;
-                return (k, r) => target.localPosition = Lerp(from, to, k);
+                Vector3 to = rel ? from + endValue : endValue;
+                return (k, r) => target.localPosition = Vector3.Lerp(from, to, k);
             });
         }
 
@@ -103,10 +103,10 @@ namespace DG.Tweening
             return new Tweener(target, duration, rel =>
             {
                 Vector3 from = target.position;
-                Vector3 to = rel ? Add(from, endValue) : endValue;
+                Vector3 to = rel ? from + endValue : endValue;
                 return (k, r) =>
                 {
-                    Vector3 p = Lerp(from, to, k);
+                    Vector3 p = Vector3.Lerp(from, to, k);
                     float phase = r * jumps - (float)Math.Floor(r * jumps);
                     p.y += jumpPower * 4 * phase * (1 - phase);
                     target.position = p;
@@ -142,16 +142,6 @@ namespace DG.Tweening
                 float to = rel ? from + endValue : endValue;
                 return (k, r) => target.alpha = from + (to - from) * k;
             });
-        }
-
-        private static Vector3 Add(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        }
-
-        private static Vector3 Lerp(Vector3 a, Vector3 b, float k)
-        {
-            return new Vector3(a.x + (b.x - a.x) * k, a.y + (b.y - a.y) * k, a.z + (b.z - a.z) * k);
         }
     }
 }

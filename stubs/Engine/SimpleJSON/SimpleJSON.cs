@@ -117,11 +117,6 @@ namespace SimpleJSON
             return base.GetHashCode();
         }
 
-        public static implicit operator JSONNode(string s)
-        {
-            return new JSONValue(s == null ? JValue.CreateNull() : new JValue(s));
-        }
-
         public static implicit operator string(JSONNode n)
         {
             return n == null ? null : n.Value;
@@ -204,7 +199,6 @@ namespace SimpleJSON
         }
     }
 
-    // A string, number, boolean or null.
     internal sealed class JSONValue : JSONNode
     {
         internal readonly JValue Token;

@@ -4,7 +4,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -17,11 +16,6 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static string absoluteURL { get; set; } = "";
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
 
         public static bool IsPlaying(Object obj)
         {

@@ -16,10 +16,6 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent)
         {
-            if (original is null || original._destroyed)
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
             GameObject sourceRoot = original as GameObject ?? (original as Component)?._gameObject;
             if (sourceRoot == null)
             {
@@ -71,10 +67,6 @@ namespace UnityEngine
                 }
                 var clone = (Component)Activator.CreateInstance(c.GetType(), true);
                 clone._gameObject = go;
-                if (c is Behaviour b)
-                {
-                    ((Behaviour)clone)._enabled = b._enabled;
-                }
                 go._components.Add(clone);
                 map[c] = clone;
             }
@@ -224,22 +216,13 @@ namespace UnityEngine
             {
                 return value;
             }
-            object instance = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
+            // A boxed struct starts from a copy of the original bits, then its copyable fields are deep-copied.
+            object instance = type.IsValueType ? RuntimeHelpers.GetObjectValue(value)
+                : type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
                 ? RuntimeHelpers.GetUninitializedObject(type)
                 : Activator.CreateInstance(type, true);
-            if (type.IsValueType)
-            {
-                // A boxed struct: start from the original bits, then deep-copy its copyable fields.
-                instance = CopyBox(value);
-            }
             CopyFields(value, instance, map, depth + 1);
             return instance;
-        }
-
-        private static object CopyBox(object boxed)
-        {
-            MethodInfo clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-            return clone.Invoke(boxed, null);
         }
     }
 }

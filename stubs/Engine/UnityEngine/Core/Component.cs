@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Component, Behaviour and MonoBehaviour.
-using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -19,12 +17,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return _gameObject == null ? null : _gameObject.transform; }
-        }
-
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
         }
 
         internal override string GetName()
@@ -49,21 +41,6 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            _gameObject.GetComponents(results);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return _gameObject.GetComponentInChildren<T>(includeInactive);
@@ -77,39 +54,12 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        internal bool _enabled = true;
         internal bool _onEnableCalled;
 
+        // Nothing disables a behaviour here.
         public bool enabled
         {
-            get { return _enabled; }
-            set
-            {
-                if (_enabled == value)
-                {
-                    return;
-                }
-                _enabled = value;
-                if (_destroyed || !_awoken || _gameObject == null || !_gameObject.activeInHierarchy)
-                {
-                    return;
-                }
-                if (value && !_onEnableCalled)
-                {
-                    _onEnableCalled = true;
-                    Lifecycle.SendMessage(this, "OnEnable", null);
-                }
-                else if (!value && _onEnableCalled)
-                {
-                    _onEnableCalled = false;
-                    Lifecycle.SendMessage(this, "OnDisable", null);
-                }
-            }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && _gameObject != null && _gameObject.activeInHierarchy; }
+            get { return true; }
         }
     }
 
@@ -117,24 +67,12 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null)
-            {
-                throw new NullReferenceException("routine is null");
-            }
             if (_destroyed || _gameObject == null || !_gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
             return Coroutines.Start(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine._owner == this)
-            {
-                routine._done = true;
-            }
         }
 
         public void StopAllCoroutines()

@@ -19,10 +19,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -48,11 +44,6 @@ namespace UnityEngine
         {
             get { return false; }
         }
-
-        public virtual float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -61,7 +52,6 @@ namespace UnityEngine
         {
             Frame,
             Seconds,
-            EndOfFrame,
             Routine,
             Operation
         }
@@ -80,14 +70,9 @@ namespace UnityEngine
             _stack.Push(routine);
         }
 
-        internal bool WaitsForEndOfFrame
-        {
-            get { return !_done && _wait == Wait.EndOfFrame; }
-        }
-
         internal bool IsReady()
         {
-            if (_done || _wait == Wait.EndOfFrame || _waitFrame >= Time.frameCount)
+            if (_done || _waitFrame >= Time.frameCount)
             {
                 return false;
             }
@@ -117,7 +102,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e, _owner);
+                    Debug.LogException(e);
                     _done = true;
                     return;
                 }
@@ -146,9 +131,6 @@ namespace UnityEngine
                     case WaitForSeconds seconds:
                         _wait = Wait.Seconds;
                         _waitUntil = Time.s_time + seconds._seconds;
-                        return;
-                    case WaitForEndOfFrame _:
-                        _wait = Wait.EndOfFrame;
                         return;
                     case Coroutine routine:
                         if (routine._done)
@@ -203,18 +185,6 @@ namespace UnityEngine
             foreach (Coroutine co in s_running.ToArray())
             {
                 if (co.IsReady())
-                {
-                    co.Advance();
-                }
-            }
-            s_running.RemoveAll(c => c._done);
-        }
-
-        internal static void RunEndOfFrame()
-        {
-            foreach (Coroutine co in s_running.ToArray())
-            {
-                if (co.WaitsForEndOfFrame)
                 {
                     co.Advance();
                 }

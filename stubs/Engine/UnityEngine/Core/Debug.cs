@@ -14,19 +14,9 @@ namespace UnityEngine
             Write(ToText(message), "", LogType.Log);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
         public static void LogWarning(object message)
         {
             Write(ToText(message), "", LogType.Warning);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
         }
 
         public static void LogError(object message)
@@ -34,19 +24,9 @@ namespace UnityEngine
             Write(ToText(message), Environment.StackTrace, LogType.Error);
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogException(Exception exception)
         {
             Write(exception.GetType().Name + ": " + exception.Message, exception.ToString(), LogType.Exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
 
         private static string ToText(object message)

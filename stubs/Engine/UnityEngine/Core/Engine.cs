@@ -12,7 +12,7 @@ namespace UnityEngine
 
         private static readonly LoopSynchronizationContext s_context = new LoopSynchronizationContext();
         private static double s_fixedAccumulator;
-        private static int s_pendingWebRequests;
+        internal static int s_pendingWebRequests;
 
         public static event Action<float> Tick;
 
@@ -21,7 +21,6 @@ namespace UnityEngine
         public static int PendingWebRequests
         {
             get { return Volatile.Read(ref s_pendingWebRequests); }
-            internal set { Volatile.Write(ref s_pendingWebRequests, value); }
         }
 
         public static IEnumerable<GameObject> AllObjects
@@ -29,7 +28,6 @@ namespace UnityEngine
             get { return Lifecycle.Objects.FindAll(o => !o._destroyed); }
         }
 
-        // Runs that many frames, as fast as possible; none once Application.Quit was called.
         public static void Step(int frames = 1)
         {
             s_context.Install();
@@ -69,7 +67,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.s_time += Time.deltaTime;
-            Time.s_unscaledTime += FrameTime;
             Time.frameCount++;
 
             Input.BeginFrame();
@@ -101,7 +98,6 @@ namespace UnityEngine
             Lifecycle.RunUpdates();
             Coroutines.RunFrame();
             RaiseTick(frameDelta);
-            Coroutines.RunEndOfFrame();
             Lifecycle.RunPendingDestroys();
         }
 
@@ -175,13 +171,10 @@ namespace UnityEngine
     // Runs posted callbacks (e.g. awaited task continuations) in the frame, on the loop's thread.
     internal sealed class LoopSynchronizationContext : SynchronizationContext
     {
-        private readonly Queue<(SendOrPostCallback callback, object state, ManualResetEventSlim signal)> _queue =
-            new Queue<(SendOrPostCallback, object, ManualResetEventSlim)>();
-        private Thread _thread;
+        private readonly Queue<(SendOrPostCallback callback, object state)> _queue = new Queue<(SendOrPostCallback, object)>();
 
         internal void Install()
         {
-            _thread = Thread.CurrentThread;
             if (SynchronizationContext.Current != this)
             {
                 SynchronizationContext.SetSynchronizationContext(this);
@@ -197,24 +190,7 @@ namespace UnityEngine
         {
             lock (_queue)
             {
-                _queue.Enqueue((d, state, null));
-            }
-        }
-
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (Thread.CurrentThread == _thread)
-            {
-                d(state);
-                return;
-            }
-            using (var signal = new ManualResetEventSlim(false))
-            {
-                lock (_queue)
-                {
-                    _queue.Enqueue((d, state, signal));
-                }
-                signal.Wait();
+                _queue.Enqueue((d, state));
             }
         }
 
@@ -228,7 +204,7 @@ namespace UnityEngine
             }
             for (int i = 0; i < count; i++)
             {
-                (SendOrPostCallback callback, object state, ManualResetEventSlim signal) item;
+                (SendOrPostCallback callback, object state) item;
                 lock (_queue)
                 {
                     item = _queue.Dequeue();
@@ -241,10 +217,6 @@ namespace UnityEngine
                 {
                     Debug.LogException(e);
                 }
-                finally
-                {
-                    item.signal?.Set();
-                }
             }
         }
 
@@ -252,10 +224,6 @@ namespace UnityEngine
         {
             lock (_queue)
             {
-                foreach (var item in _queue)
-                {
-                    item.signal?.Set();
-                }
                 _queue.Clear();
             }
         }

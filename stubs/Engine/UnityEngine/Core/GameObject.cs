@@ -6,9 +6,7 @@ namespace UnityEngine
 {
     public enum PrimitiveType
     {
-        Quad,
-        Cube,
-        Plane
+        Quad
     }
 
     public sealed class GameObject : Object
@@ -17,10 +15,6 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         private readonly Transform _transform;
         private string _tag = "Untagged";
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -112,22 +106,15 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
-            {
-                throw new ArgumentException("AddComponent: not a concrete Component type: " + componentType);
-            }
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
                 return _transform;
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (GetComponent(require.m_Type0) == null)
                 {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
             var component = (Component)Activator.CreateInstance(componentType, true);
@@ -162,13 +149,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            var result = new List<T>();
-            GetComponents(result);
-            return result.ToArray();
         }
 
         public void GetComponents<T>(List<T> results)
@@ -233,7 +213,7 @@ namespace UnityEngine
             }
             foreach (Component c in _components.ToArray())
             {
-                if (c is Behaviour b && b._enabled && !b._destroyed && activeInHierarchy)
+                if (c is Behaviour b && !b._destroyed && activeInHierarchy)
                 {
                     Lifecycle.SendMessage(b, methodName, arg);
                 }

@@ -3,22 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
-
         public Vector2 position { get; set; }
-
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -93,7 +80,6 @@ namespace UnityEngine
             s_pendingTouches = touches ?? new Touch[0];
         }
 
-        // Applies the input queued since the last frame.
         internal static void BeginFrame()
         {
             for (int i = 0; i < Buttons; i++)

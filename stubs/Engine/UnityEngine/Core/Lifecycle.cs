@@ -70,7 +70,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Debug.LogException(e, target);
+                Debug.LogException(e);
                 return null;
             }
         }
@@ -90,7 +90,7 @@ namespace UnityEngine
                     SendMessage(awaking, "Awake", null);
                 }
             }
-            if (c is Behaviour b && !b._onEnableCalled && b._enabled && !b._destroyed && go.activeInHierarchy)
+            if (c is Behaviour b && !b._onEnableCalled && !b._destroyed && go.activeInHierarchy)
             {
                 b._onEnableCalled = true;
                 SendMessage(b, "OnEnable", null);
@@ -154,7 +154,6 @@ namespace UnityEngine
             s_pendingDestroys.Add((obj, Time.s_time + Math.Max(0f, delay)));
         }
 
-        // Runs at the end of a frame: destroys what is due.
         internal static void RunPendingDestroys()
         {
             if (s_pendingDestroys.Count == 0)
@@ -190,10 +189,6 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 DestroyGameObject(go);
-            }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead.");
             }
             else if (obj is Component c)
             {
@@ -292,7 +287,6 @@ namespace UnityEngine
             }
         }
 
-        // Destroys every object at once (Engine.Reset).
         internal static void DestroyAll()
         {
             foreach (GameObject go in Objects.ToArray())
@@ -310,7 +304,7 @@ namespace UnityEngine
             s_pendingDestroys.Clear();
         }
 
-        // Behaviours that get Start/Update/FixedUpdate now: enabled, active and OnEnable called.
+        // Behaviours that get Start/Update/FixedUpdate now: active and OnEnable called.
         internal static List<Behaviour> LiveBehaviours()
         {
             var result = new List<Behaviour>();
@@ -322,7 +316,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in go._components)
                 {
-                    if (c is Behaviour b && b._onEnableCalled && b._enabled && !b._destroyed)
+                    if (c is Behaviour b && b._onEnableCalled && !b._destroyed)
                     {
                         result.Add(b);
                     }
@@ -333,7 +327,7 @@ namespace UnityEngine
 
         internal static bool IsLive(Behaviour b)
         {
-            return !b._destroyed && b._enabled && b._onEnableCalled && b._gameObject != null && b._gameObject.activeInHierarchy;
+            return !b._destroyed && b._onEnableCalled && b._gameObject != null && b._gameObject.activeInHierarchy;
         }
 
         internal static void StartIfNeeded(Behaviour b)

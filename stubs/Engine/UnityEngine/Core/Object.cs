@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: UnityEngine.Object (fake-null after destruction, Instantiate, Destroy, Find).
-using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -79,21 +78,6 @@ namespace UnityEngine
             var copy = (Object)MemberwiseClone();
             copy._destroyed = false;
             return copy;
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object

@@ -23,10 +23,5 @@ namespace UnityEngine
         {
             return minInclusive + (float)s_random.NextDouble() * (maxInclusive - minInclusive);
         }
-
-        public static float value
-        {
-            get { return (float)s_random.NextDouble(); }
-        }
     }
 }

@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_time;
-        internal static double s_unscaledTime;
 
         public static float deltaTime { get; internal set; }
 
@@ -17,11 +16,6 @@ namespace UnityEngine
             get { return (float)s_time; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)s_unscaledTime; }
-        }
-
         public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; internal set; }
@@ -29,7 +23,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_time = 0;
-            s_unscaledTime = 0;
             deltaTime = 0f;
             unscaledDeltaTime = 0f;
             fixedDeltaTime = 0.02f;

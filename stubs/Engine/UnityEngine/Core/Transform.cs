@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: UnityEngine.Transform (hierarchy and local/world pose).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -32,11 +31,6 @@ namespace UnityEngine
             return _children[index];
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return _children.ToArray().GetEnumerator();
-        }
-
         public void SetParent(Transform p)
         {
             SetParent(p, true);
@@ -47,14 +41,6 @@ namespace UnityEngine
             if (p == _parent)
             {
                 return;
-            }
-            for (Transform t = p; t != null; t = t._parent)
-            {
-                if (t == this)
-                {
-                    Debug.LogError("SetParent: the new parent is a child of '" + name + "'.");
-                    return;
-                }
             }
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
@@ -115,7 +101,6 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return _localRotation.eulerAngles; }
             set { _localRotation = Quaternion.Euler(value); }
         }
 
@@ -129,12 +114,6 @@ namespace UnityEngine
         {
             get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -183,26 +162,9 @@ namespace UnityEngine
             return new Vector3(Divide(q.x, _localScale.x), Divide(q.y, _localScale.y), Divide(q.z, _localScale.z));
         }
 
-        public Matrix4x4 localToWorldMatrix
-        {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(_localPosition, _localRotation, _localScale);
-                return _parent == null ? local : _parent.localToWorldMatrix * local;
-            }
-        }
-
         public Matrix4x4 worldToLocalMatrix
         {
-            get
-            {
-                // inverse(T * R * S) = S^-1 * R^-1 * T^-1, composed up the parent chain.
-                Vector3 invScale = new Vector3(Divide(1f, _localScale.x), Divide(1f, _localScale.y), Divide(1f, _localScale.z));
-                Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, invScale)
-                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(_localRotation), Vector3.one)
-                    * Matrix4x4.TRS(-_localPosition, Quaternion.identity, Vector3.one);
-                return _parent == null ? local : local * _parent.worldToLocalMatrix;
-            }
+            get { return Matrix4x4.Affine(InverseTransformPoint); }
         }
     }
 }

@@ -9,8 +9,6 @@ namespace UnityEngine.Networking
 
         byte[] sectionData { get; }
 
-        string fileName { get; }
-
         string contentType { get; }
     }
 
@@ -33,11 +31,6 @@ namespace UnityEngine.Networking
         public byte[] sectionData
         {
             get { return m_Data; }
-        }
-
-        public string fileName
-        {
-            get { return null; }
         }
 
         public string contentType

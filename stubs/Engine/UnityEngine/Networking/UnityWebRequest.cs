@@ -16,19 +16,15 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
 
         private static readonly HttpClient s_Client = new HttpClient();
-        private static readonly object s_PendingLock = new object();
 
         private readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         private byte[] m_Body;
         private UnityWebRequestAsyncOperation m_Operation;
-        private CancellationTokenSource m_Cancel;
         private volatile bool m_IsDone;
-        private volatile bool m_Disposed;
 
         public UnityWebRequest(string url, string method)
         {
@@ -46,8 +42,6 @@ namespace UnityEngine.Networking
         public Result result { get; private set; }
 
         public string error { get; private set; }
-
-        public long responseCode { get; private set; }
 
         public bool isDone
         {
@@ -109,14 +103,7 @@ namespace UnityEngine.Networking
 
         public static byte[] GenerateBoundary()
         {
-            const string chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
-            System.Random random = new System.Random();
-            byte[] boundary = new byte[40];
-            for (int i = 0; i < boundary.Length; i++)
-            {
-                boundary[i] = (byte)chars[random.Next(chars.Length)];
-            }
-            return boundary;
+            return Encoding.ASCII.GetBytes(Guid.NewGuid().ToString("N"));
         }
 
         public static byte[] SerializeFormSections(List<IMultipartFormSection> multipartFormSections, byte[] boundary)
@@ -131,10 +118,6 @@ namespace UnityEngine.Networking
                 if (!string.IsNullOrEmpty(section.sectionName))
                 {
                     head.Append("; name=\"").Append(section.sectionName).Append('"');
-                }
-                if (!string.IsNullOrEmpty(section.fileName))
-                {
-                    head.Append("; filename=\"").Append(section.fileName).Append('"');
                 }
                 head.Append("\r\n");
                 if (!string.IsNullOrEmpty(section.contentType))
@@ -161,33 +144,15 @@ namespace UnityEngine.Networking
         // Starts the exchange on a background task; isDone turns true (and Engine.PendingWebRequests drops) when it ends.
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            if (m_Operation != null)
-            {
-                throw new InvalidOperationException("UnityWebRequest has already been sent; its method cannot be reused");
-            }
-            if (m_Disposed)
-            {
-                throw new ObjectDisposedException(nameof(UnityWebRequest));
-            }
             m_Operation = new UnityWebRequestAsyncOperation(this);
-            m_Cancel = new CancellationTokenSource();
             result = Result.InProgress;
-            lock (s_PendingLock)
-            {
-                Engine.PendingWebRequests++;
-            }
-            CancellationToken token = m_Cancel.Token;
-            Task.Run(() => Exchange(token));
+            Interlocked.Increment(ref Engine.s_pendingWebRequests);
+            Task.Run(Exchange);
             return m_Operation;
         }
 
         public void Dispose()
         {
-            m_Disposed = true;
-            if (m_Cancel != null && !m_IsDone)
-            {
-                m_Cancel.Cancel();
-            }
         }
 
         private static UnityWebRequest WithBody(string uri, string method, byte[] body, string contentType)
@@ -223,7 +188,7 @@ namespace UnityEngine.Networking
             return message;
         }
 
-        private async Task Exchange(CancellationToken token)
+        private async Task Exchange()
         {
             Result outcome;
             string message = null;
@@ -232,10 +197,10 @@ namespace UnityEngine.Networking
             try
             {
                 using (HttpRequestMessage request = BuildMessage())
-                using (HttpResponseMessage response = await s_Client.SendAsync(request, token).ConfigureAwait(false))
+                using (HttpResponseMessage response = await s_Client.SendAsync(request).ConfigureAwait(false))
                 {
                     code = (long)response.StatusCode;
-                    data = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
+                    data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                     if (code >= 400)
                     {
                         outcome = Result.ProtocolError;
@@ -246,11 +211,6 @@ namespace UnityEngine.Networking
                         outcome = Result.Success;
                     }
                 }
-            }
-            catch (OperationCanceledException)
-            {
-                outcome = Result.ConnectionError;
-                message = token.IsCancellationRequested ? "Request aborted" : "Request timeout";
             }
             catch (HttpRequestException)
             {
@@ -267,18 +227,11 @@ namespace UnityEngine.Networking
             {
                 downloadHandler.SetData(data);
             }
-            responseCode = code;
             error = message;
             result = outcome;
             m_IsDone = true;
             m_Operation.Complete();
-            lock (s_PendingLock)
-            {
-                if (Engine.PendingWebRequests > 0)
-                {
-                    Engine.PendingWebRequests--;
-                }
-            }
+            Interlocked.Decrement(ref Engine.s_pendingWebRequests);
         }
     }
 
@@ -298,7 +251,7 @@ namespace UnityEngine.Networking
             get { return webRequest.isDone; }
         }
 
-        // Lets the scripts await the operation; the continuation runs on the awaiting thread's context (the loop's, inside Engine.Step).
+        // The continuation runs on the awaiting thread's context (the loop's, inside Engine.Step).
         public TaskAwaiter GetAwaiter()
         {
             return ((Task)m_Done.Task).GetAwaiter();
@@ -313,11 +266,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         private volatile byte[] m_Data;
-
-        public byte[] data
-        {
-            get { return m_Data; }
-        }
 
         public string text
         {

@@ -3,16 +3,7 @@ namespace UnityEngine
 {
     public class BoxCollider : Collider
     {
-        [SerializeField]
-        Vector3 m_Center = Vector3.zero;
-        [SerializeField]
         Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
 
         public Vector3 size
         {
@@ -22,7 +13,7 @@ namespace UnityEngine
 
         internal override bool GetLocalBox(out Vector3 center, out Vector3 size)
         {
-            center = m_Center;
+            center = Vector3.zero;
             size = m_Size;
             return true;
         }

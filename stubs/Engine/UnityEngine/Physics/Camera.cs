@@ -3,28 +3,19 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        [SerializeField]
         bool m_Orthographic;
-        [SerializeField]
         float m_OrthographicSize = 5f;
-        [SerializeField]
         float m_FieldOfView = 60f;
-        [SerializeField]
         float m_NearClipPlane = 0.3f;
-        [SerializeField]
         float m_FarClipPlane = 1000f;
 
-        float _aspect;
-        bool _aspectSet;
-
-        // The first active, enabled camera tagged MainCamera.
         public static Camera main
         {
             get
             {
                 foreach (Camera c in FindObjectsOfType<Camera>())
                 {
-                    if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera")
+                    if (c != null && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera")
                         return c;
                 }
                 return null;
@@ -46,40 +37,23 @@ namespace UnityEngine
         public float fieldOfView
         {
             get => m_FieldOfView;
-            set => m_FieldOfView = value;
         }
 
         public float nearClipPlane
         {
             get => m_NearClipPlane;
-            set => m_NearClipPlane = value;
         }
 
         public float farClipPlane
         {
             get => m_FarClipPlane;
-            set => m_FarClipPlane = value;
         }
 
-        public float aspect
-        {
-            get => _aspectSet ? _aspect : (float)pixelWidth / pixelHeight;
-            set
-            {
-                _aspect = value;
-                _aspectSet = true;
-            }
-        }
-
-        public void ResetAspect()
-        {
-            _aspectSet = false;
-        }
+        public float aspect => (float)pixelWidth / pixelHeight;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
 
-        // Half the view's width and height at the given distance in front of the camera.
         void HalfExtents(float depth, out float halfW, out float halfH)
         {
             halfH = orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);

@@ -3,16 +3,7 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        [SerializeField]
-        bool m_Enabled = true;
-        [SerializeField]
         bool m_IsTrigger;
-
-        public bool enabled
-        {
-            get => m_Enabled;
-            set => m_Enabled = value;
-        }
 
         public bool isTrigger
         {
@@ -20,7 +11,6 @@ namespace UnityEngine
             set => m_IsTrigger = value;
         }
 
-        // The nearest Rigidbody on this object or up its parents.
         public Rigidbody attachedRigidbody
         {
             get
@@ -35,7 +25,6 @@ namespace UnityEngine
             }
         }
 
-        // World axis-aligned bounds of the collider's shape.
         public Bounds bounds
         {
             get

@@ -9,6 +9,7 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
+        const float AngularDrag = 0.05f;   // Unity's default angularDrag
         const float Restitution = 0.3f;
         const float MinBounceSpeed = 0.5f;
         const float ContactFriction = 8f;      // per second, on horizontal speed and spin while touching
@@ -20,12 +21,7 @@ namespace UnityEngine
 
         static HashSet<Pair> _pairs = new HashSet<Pair>();
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance);
-        }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction)
         {
             Vector3 dir = direction.normalized;
             List<RaycastHit> hits = new List<RaycastHit>();
@@ -35,13 +31,13 @@ namespace UnityEngine
             {
                 if (!IsLive(c) || !c.GetLocalBox(out Vector3 center, out Vector3 size))
                     continue;
-                Matrix4x4 toLocal = LocalToWorld(c.transform).inverse;
+                Matrix4x4 toLocal = c.transform.worldToLocalMatrix;
                 Vector3 o = toLocal.MultiplyPoint3x4(origin);
                 Vector3 d = toLocal.MultiplyVector(dir);
                 Vector3 lo = center - size * 0.5f;
                 Vector3 hi = center + size * 0.5f;
                 float tMin = 0f;
-                float tMax = maxDistance;
+                float tMax = float.PositiveInfinity;
                 bool hit = true;
                 for (int i = 0; i < 3 && hit; i++)
                 {
@@ -69,7 +65,7 @@ namespace UnityEngine
                 // A ray that starts inside a collider does not hit it, as in Unity.
                 if (InsideBox(o, lo, hi))
                     continue;
-                hits.Add(new RaycastHit { collider = c, point = origin + dir * tMin, distance = tMin });
+                hits.Add(new RaycastHit { collider = c, distance = tMin });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
@@ -122,14 +118,8 @@ namespace UnityEngine
             Transform t = rb.transform;
             Vector3 v = rb.velocity;
             Vector3 w = rb.angularVelocity;
-            if (rb.useGravity)
-                v += gravity * dt;
-            v += rb.PendingAcceleration * dt;
-            w += rb.PendingAngularAcceleration * dt;
-            rb.PendingAcceleration = Vector3.zero;
-            rb.PendingAngularAcceleration = Vector3.zero;
-            v *= 1f / (1f + rb.drag * dt);
-            w *= 1f / (1f + rb.angularDrag * dt);
+            v += gravity * dt;
+            w *= 1f / (1f + AngularDrag * dt);
             if (w.magnitude > MaxAngularSpeed)
                 w = w.normalized * MaxAngularSpeed;
 
@@ -326,16 +316,12 @@ namespace UnityEngine
 
         static bool IsLive(Collider c)
         {
-            return c != null && c.enabled && c.gameObject.activeInHierarchy;
+            return c != null && c.gameObject.activeInHierarchy;
         }
 
-        // Local-to-world matrix built from the parent chain's local position, rotation and scale.
         internal static Matrix4x4 LocalToWorld(Transform t)
         {
-            Matrix4x4 m = Matrix4x4.TRS(t.localPosition, t.localRotation, t.localScale);
-            for (Transform p = t.parent; p != null; p = p.parent)
-                m = Matrix4x4.TRS(p.localPosition, p.localRotation, p.localScale) * m;
-            return m;
+            return Matrix4x4.Affine(t.TransformPoint);
         }
 
         readonly struct Pair : IEquatable<Pair>

@@ -6,40 +6,22 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        [NonSerialized] private Dictionary<string, bool> m_Bools;
-
-        private Dictionary<string, bool> Bools
-        {
-            get
-            {
-                if (m_Bools == null)
-                {
-                    m_Bools = new Dictionary<string, bool>();
-                }
-                return m_Bools;
-            }
-        }
+        [NonSerialized] private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value)
         {
-            Bools[name] = value;
+            m_Bools[name] = value;
         }
 
-        // As in Unity, a trigger reads as a bool; with no state machine here it stays set until ResetTrigger.
+        // As in Unity, a trigger reads as a bool; with no state machine here it stays set.
         public bool GetBool(string name)
         {
-            bool value;
-            return Bools.TryGetValue(name, out value) && value;
+            return m_Bools.TryGetValue(name, out bool value) && value;
         }
 
         public void SetTrigger(string name)
         {
-            Bools[name] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            Bools[name] = false;
+            m_Bools[name] = true;
         }
     }
 }

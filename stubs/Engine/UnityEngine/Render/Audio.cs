@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: UnityEngine.AudioClip and AudioSource, a sound device that writes what it plays to the log.
-using System;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -9,10 +7,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip m_Clip;
-        [SerializeField] private bool m_Loop;
-        [SerializeField] private float m_Volume = 1f;
-        [NonSerialized] private bool m_IsPlaying;
+        private AudioClip m_Clip;
+        private bool m_Loop;
 
         public AudioClip clip
         {
@@ -26,18 +22,6 @@ namespace UnityEngine
             set { m_Loop = value; }
         }
 
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
-        }
-
-        // Stays true until Stop: clips have no length here.
-        public bool isPlaying
-        {
-            get { return m_IsPlaying; }
-        }
-
         public void Play()
         {
             if (m_Clip == null)
@@ -45,7 +29,6 @@ namespace UnityEngine
                 return;
             }
             Debug.Log("[Sound] " + m_Clip.name);
-            m_IsPlaying = true;
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -60,11 +43,6 @@ namespace UnityEngine
                 return;
             }
             Debug.Log("[Sound] " + clip.name);
-        }
-
-        public void Stop()
-        {
-            m_IsPlaying = false;
         }
     }
 }

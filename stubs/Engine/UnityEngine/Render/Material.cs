@@ -45,11 +45,6 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public bool HasProperty(string name)
-        {
-            return m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name) || m_Textures.ContainsKey(name);
-        }
-
         public void SetColor(string name, Color value)
         {
             m_Colors[name] = value;

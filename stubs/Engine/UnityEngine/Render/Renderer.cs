@@ -5,17 +5,10 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private Material m_SharedMaterial;
+        private Material m_SharedMaterial;
 
         // The copy made for this renderer by the material getter; a clone makes its own.
         [NonSerialized] private Material m_Instance;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         public Material sharedMaterial
         {
@@ -58,8 +51,8 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Color m_Color = Color.white;
+        private Sprite m_Sprite;
+        private Color m_Color = Color.white;
 
         public Sprite sprite
         {
@@ -76,7 +69,7 @@ namespace UnityEngine
 
     public class SpriteMask : Renderer
     {
-        [SerializeField] private Sprite m_Sprite;
+        private Sprite m_Sprite;
 
         public Sprite sprite
         {

@@ -5,10 +5,6 @@ namespace UnityEngine
     {
         private readonly string m_Text;
 
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             m_Text = text ?? "";

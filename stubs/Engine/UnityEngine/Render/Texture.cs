@@ -3,16 +3,6 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public Texture()
-        {
-        }
-
-        public Texture(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
         public int width { get; set; }
 
         public int height { get; set; }
@@ -20,8 +10,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) : base(width, height)
+        public Texture2D(int width, int height)
         {
+            this.width = width;
+            this.height = height;
         }
     }
 

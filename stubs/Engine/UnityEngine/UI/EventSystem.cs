@@ -21,8 +21,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // Fills the list with the active graphics (raycastTarget, not under a CanvasGroup that blocks no raycasts)
-        // whose screenRect holds the pointer; later-created first.
+        // Fills the list with the active raycastTarget graphics whose screenRect holds the pointer; later-created first.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -30,11 +29,11 @@ namespace UnityEngine.EventSystems
             for (int i = graphics.Length - 1; i >= 0; i--)
             {
                 Graphic graphic = graphics[i];
-                if (graphic == null || !graphic.enabled || !graphic.gameObject.activeInHierarchy || !graphic.raycastTarget)
+                if (graphic == null || !graphic.gameObject.activeInHierarchy || !graphic.raycastTarget)
                 {
                     continue;
                 }
-                if (!Contains(graphic.screenRect, eventData.position) || !GroupsBlockRaycasts(graphic.transform))
+                if (!Contains(graphic.screenRect, eventData.position))
                 {
                     continue;
                 }
@@ -49,33 +48,11 @@ namespace UnityEngine.EventSystems
                 && point.y >= rect.y && point.y < rect.y + rect.height;
         }
 
-        private static bool GroupsBlockRaycasts(Transform t)
-        {
-            for (; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.blocksRaycasts)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        protected readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            m_EventSystem = eventSystem;
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 

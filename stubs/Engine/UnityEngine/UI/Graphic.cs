@@ -3,8 +3,8 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
+        private Color m_Color = Color.white;
+        private bool m_RaycastTarget = true;
 
         // Set by the host: where the graphic lies on the screen, in pixels. Empty (never hit) by default.
         public Rect screenRect;
@@ -24,8 +24,8 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
+        private string m_Text = "";
+        private int m_FontSize = 14;
 
         public virtual string text
         {
@@ -42,7 +42,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        [SerializeField] private Sprite m_Sprite;
+        private Sprite m_Sprite;
 
         public Sprite sprite
         {

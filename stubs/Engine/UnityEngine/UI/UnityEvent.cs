@@ -6,40 +6,14 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     [Serializable]
     public class UnityEvent
     {
         // Inspector-like bindings: serialized, so Instantiate's copy keeps them (still pointing at the original targets).
-        [SerializeField] private List<UnityAction> m_PersistentCalls = new List<UnityAction>();
+        private List<UnityAction> PersistentCalls = new List<UnityAction>();
 
         // Runtime listeners: not serialized, so a clone starts without them.
-        [NonSerialized] private List<UnityAction> m_Calls = new List<UnityAction>();
-
-        private List<UnityAction> PersistentCalls
-        {
-            get
-            {
-                if (m_PersistentCalls == null)
-                {
-                    m_PersistentCalls = new List<UnityAction>();
-                }
-                return m_PersistentCalls;
-            }
-        }
-
-        private List<UnityAction> Calls
-        {
-            get
-            {
-                if (m_Calls == null)
-                {
-                    m_Calls = new List<UnityAction>();
-                }
-                return m_Calls;
-            }
-        }
+        [NonSerialized] private List<UnityAction> Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call)
         {
@@ -59,11 +33,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(UnityAction call)
         {
             PersistentCalls.Add(call);
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return PersistentCalls.Count;
         }
 
         public void Invoke()
