@@ -213,21 +213,7 @@ namespace UnityEngine
         {
             var tree = new List<GameObject>();
             CollectTree(root, tree);
-            foreach (GameObject go in tree)
-            {
-                foreach (Component c in go._components.ToArray())
-                {
-                    if (c is Behaviour b && b._onEnableCalled && !b._destroyed)
-                    {
-                        b._onEnableCalled = false;
-                        SendMessage(b, "OnDisable", null);
-                    }
-                    if (c is MonoBehaviour mb)
-                    {
-                        Coroutines.StopAll(mb);
-                    }
-                }
-            }
+            DeactivateTree(root);
             foreach (GameObject go in tree)
             {
                 foreach (Component c in go._components.ToArray())
