@@ -13,66 +13,41 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, rel =>
-            {
-                Vector3 from = target.localScale;
-                Vector3 to = rel ? from + endValue : endValue;
-                return (k, r) => target.localScale = Vector3.Lerp(from, to, k);
-            });
+            return To(target, endValue, duration, () => target.localScale, v => target.localScale = v);
         }
 
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, rel =>
+            return To(target, endValue, duration, () => target.localScale.x, x =>
             {
-                float from = target.localScale.x;
-                float to = rel ? from + endValue : endValue;
-                return (k, r) =>
-                {
-                    Vector3 s = target.localScale;
-                    s.x = from + (to - from) * k;
-                    target.localScale = s;
-                };
+                Vector3 s = target.localScale;
+                s.x = x;
+                target.localScale = s;
             });
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, rel =>
-            {
-                Vector3 from = target.localPosition;
-                Vector3 to = rel ? from + endValue : endValue;
-                return (k, r) => target.localPosition = Vector3.Lerp(from, to, k);
-            });
+            return To(target, endValue, duration, () => target.localPosition, v => target.localPosition = v);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, rel =>
+            return To(target, endValue, duration, () => target.localPosition.x, x =>
             {
-                float from = target.localPosition.x;
-                float to = rel ? from + endValue : endValue;
-                return (k, r) =>
-                {
-                    Vector3 p = target.localPosition;
-                    p.x = from + (to - from) * k;
-                    target.localPosition = p;
-                };
+                Vector3 p = target.localPosition;
+                p.x = x;
+                target.localPosition = p;
             });
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, rel =>
+            return To(target, endValue, duration, () => target.localPosition.y, y =>
             {
-                float from = target.localPosition.y;
-                float to = rel ? from + endValue : endValue;
-                return (k, r) =>
-                {
-                    Vector3 p = target.localPosition;
-                    p.y = from + (to - from) * k;
-                    target.localPosition = p;
-                };
+                Vector3 p = target.localPosition;
+                p.y = y;
+                target.localPosition = p;
             });
         }
 
@@ -121,26 +96,37 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return new Tweener(target, duration, rel =>
+            return To(target, endValue, duration, () => target.color.a, a =>
             {
-                float from = target.color.a;
-                float to = rel ? from + endValue : endValue;
-                return (k, r) =>
-                {
-                    Color c = target.color;
-                    c.a = from + (to - from) * k;
-                    target.color = c;
-                };
+                Color c = target.color;
+                c.a = a;
+                target.color = c;
             });
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
+            return To(target, endValue, duration, () => target.alpha, a => target.alpha = a);
+        }
+
+        // A tween of one value from its value at the first update (plus endValue when relative).
+        private static Tweener To(object target, float endValue, float duration, Func<float> get, Action<float> set)
+        {
             return new Tweener(target, duration, rel =>
             {
-                float from = target.alpha;
+                float from = get();
                 float to = rel ? from + endValue : endValue;
-                return (k, r) => target.alpha = from + (to - from) * k;
+                return (k, r) => set(from + (to - from) * k);
+            });
+        }
+
+        private static Tweener To(object target, Vector3 endValue, float duration, Func<Vector3> get, Action<Vector3> set)
+        {
+            return new Tweener(target, duration, rel =>
+            {
+                Vector3 from = get();
+                Vector3 to = rel ? from + endValue : endValue;
+                return (k, r) => set(Vector3.Lerp(from, to, k));
             });
         }
     }
