@@ -519,30 +519,29 @@ namespace Host
             var go = Child(parent, $"{index / NodesPerSide + 1}_{index:00}");
             go.transform.localPosition = NodePosition(index);
 
-            FbBoardNode node;
             if (index == 0)
             {
-                node = go.AddComponent<FbBoardNode_Start>();
+                go.AddComponent<FbBoardNode_Start>();
             }
             else if (index == 8)
             {
-                node = go.AddComponent<FbBoardNode_Vacation>();
+                go.AddComponent<FbBoardNode_Vacation>();
             }
             else if (index == 16)
             {
-                node = go.AddComponent<FbBoardNode_Saving>();
+                go.AddComponent<FbBoardNode_Saving>();
             }
             else if (index == 24)
             {
-                node = go.AddComponent<FbBoardNode_Travel>();
+                go.AddComponent<FbBoardNode_Travel>();
             }
             else if (index % 8 == 4)
             {
-                node = go.AddComponent<FbBoardNode_Chance>();
+                go.AddComponent<FbBoardNode_Chance>();
             }
             else
             {
-                node = go.AddComponent<FbBoardNode_Estate>();
+                go.AddComponent<FbBoardNode_Estate>();
                 string[] buildings = { "villa", "Building", "Hotel" };
                 for (int i = 0; i < buildings.Length; i++)
                 {
@@ -551,37 +550,11 @@ namespace Host
                     building.AddComponent<MeshRenderer>().sharedMaterial = Mat(buildings[i]);
                 }
             }
-            node.Setting.NodeType = TypeOf(node);
 
             // A trigger: taps hit it, the dice never land on it.
             var collider = go.AddComponent<BoxCollider>();
             collider.isTrigger = true;
             collider.size = new Vector3(1.4f, 0.2f, 1.4f);
-        }
-
-        private static eBoardNodeType TypeOf(FbBoardNode node)
-        {
-            if (node is FbBoardNode_Start)
-            {
-                return eBoardNodeType.StartPoint;
-            }
-            if (node is FbBoardNode_Vacation)
-            {
-                return eBoardNodeType.Vacation;
-            }
-            if (node is FbBoardNode_Saving)
-            {
-                return eBoardNodeType.Saving;
-            }
-            if (node is FbBoardNode_Travel)
-            {
-                return eBoardNodeType.Travel;
-            }
-            if (node is FbBoardNode_Chance)
-            {
-                return eBoardNodeType.Chance;
-            }
-            return eBoardNodeType.Estate;
         }
 
         private static void BuildPlayer(GameObject parent, int id, Color color)
