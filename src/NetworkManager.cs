@@ -39,9 +39,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
 
         isGuestLogin = false;
 
-        WWWForm form = new WWWForm();
-        form.AddField("uuid", uuid);
-        form.AddField("gameId", GameId);
+        WWWForm form = newForm();
 
         Instance.StartCoroutine(GameConnect(loginPath, form, data =>
         {
@@ -63,9 +61,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
             return;
         }
 
-        WWWForm form = new WWWForm();
-        form.AddField("uuid", uuid);
-        form.AddField("gameId", GameId);
+        WWWForm form = newForm();
         form.AddField("grade", grade);
         form.AddField("stage", stage);
         form.AddField("level", level);
@@ -80,9 +76,7 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
             return;
         }
 
-        WWWForm form = new WWWForm();
-        form.AddField("uuid", uuid);
-        form.AddField("gameId", GameId);
+        WWWForm form = newForm();
         form.AddField("isQuit", isQuit ? "true" : "false");
 
         Instance.StartCoroutine(GameConnect(quitPath, form, data => checkAnswer("QuitGame", data)));
@@ -107,6 +101,14 @@ public class NetworkManager : SingletonDonDestoryMono<NetworkManager>
                 Debug.LogWarning("[" + path + "] " + req.error);
             }
         }
+    }
+
+    private static WWWForm newForm()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("uuid", uuid);
+        form.AddField("gameId", GameId);
+        return form;
     }
 
     /// <summary>
