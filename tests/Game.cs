@@ -45,15 +45,21 @@ namespace Tests
             {
                 if (_server == null)
                 {
-                    var probe = new TcpListener(IPAddress.Loopback, 0);
-                    probe.Start();
-                    _port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                    probe.Stop();
+                    _port = FreePort();
                     _server = new GameServer.Server();
                     _server.Start(_port);
                 }
                 return _server;
             }
+        }
+
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public static string[] Log

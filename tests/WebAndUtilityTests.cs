@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using FlexFramework.Excel;
@@ -32,15 +31,6 @@ namespace Tests
         private const eWebRequestMethod Get = eWebRequestMethod.Get, Post = eWebRequestMethod.Post, Put = eWebRequestMethod.Put,
             Patch = eWebRequestMethod.Patch, Delete = eWebRequestMethod.Delete;
 
-        private static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         // Steps frames (awaits may resume on the loop's context) until the task is done.
         private static T Pump<T>(Task<T> task)
         {
@@ -62,7 +52,7 @@ namespace Tests
             Assert.Equal("b/m", JWebBase.MakeUrl("b", "m"));
             Assert.Equal("b/m?a=1,c=2", JWebBase.MakeUrl("b", "m", "a", "1", "c", "2"));
 
-            int port = FreePort();
+            int port = Game.FreePort();
             var seen = new ConcurrentQueue<string>();
             var server = new HttpListener();
             server.Prefixes.Add($"http://127.0.0.1:{port}/");
@@ -123,7 +113,7 @@ namespace Tests
                 server.Close();
             }
 
-            int listenerPort = FreePort();
+            int listenerPort = Game.FreePort();
             Assert.True(new JWebListener().StartHttpListener(listenerPort));
             using (var client = new HttpClient())
             {
