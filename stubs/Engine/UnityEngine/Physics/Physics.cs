@@ -227,21 +227,13 @@ namespace UnityEngine
         // Scalar moment of inertia from the body's boxes (a solid box, averaged over its axes).
         internal static float Inertia(Rigidbody rb)
         {
-            Vector3 s = Vector3.one;
-            bool any = false;
-            Bounds b = new Bounds();
+            List<Collider> own = new List<Collider>();
             foreach (Collider c in rb.GetComponentsInChildren<Collider>())
             {
-                if (c.isTrigger || !ReferenceEquals(c.attachedRigidbody, rb) || !c.GetLocalBox(out _, out _))
-                    continue;
-                if (!any)
-                    b = c.bounds;
-                else
-                    b.Encapsulate(c.bounds);
-                any = true;
+                if (!c.isTrigger && ReferenceEquals(c.attachedRigidbody, rb) && c.GetLocalBox(out _, out _))
+                    own.Add(c);
             }
-            if (any)
-                s = b.size;
+            Vector3 s = own.Count > 0 ? BodyBounds(own).size : Vector3.one;
             float i = rb.mass * (s.x * s.x + s.y * s.y + s.z * s.z) / 18f;
             return i > 1e-6f ? i : 1e-6f;
         }
