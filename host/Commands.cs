@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,6 +15,8 @@ namespace Host
     /// </summary>
     public static class Commands
     {
+        private const double RequestGraceSeconds = 5;
+
         /// <summary>
         /// Presses the active, interactable button of that name (the last in hierarchy order when
         /// several are), then steps one frame.
@@ -76,9 +80,29 @@ namespace Host
             Engine.Step();
         }
 
-        public static void Wait(float seconds)
+        /// <summary>
+        /// Lets game time run. While one of the game's web requests is in flight, the frames keep
+        /// pace with the clock, as the answer comes in real time (for at most RequestGraceSeconds).
+        /// Without a time, runs only while a request is in flight.
+        /// </summary>
+        public static void Wait(float? seconds = null)
         {
-            Engine.Run(seconds);
+            var clock = Stopwatch.StartNew();
+            int frames = seconds.HasValue ? Engine.FramesFor(seconds.Value) : int.MaxValue;
+            for (int i = 0; i < frames; i++)
+            {
+                bool inFlight = Engine.PendingWebRequests > 0 && clock.Elapsed.TotalSeconds < RequestGraceSeconds;
+                if (!inFlight && !seconds.HasValue)
+                {
+                    break;
+                }
+                var frame = Stopwatch.StartNew();
+                Engine.Step();
+                if (inFlight)
+                {
+                    Thread.Sleep(Math.Max(0, (int)(Engine.FrameTime * 1000 - frame.ElapsedMilliseconds)));
+                }
+            }
         }
 
         /// <summary>

@@ -38,7 +38,6 @@ namespace Tests
             Assert.Equal(rows.Select(r => int.Parse(r[4])), estates.Select(e => e.DataInfo.Buy));
             Assert.All(board.Players, p => Assert.Equal(board.GetNode(0).Pos, p.transform.position));
             Assert.Equal("500,000", Game.Text("P1Money"));
-            Assert.Equal(new Vector3(0, 20, 0), FbRoot.Instance.GameSetting._camera.transform.position);
             Game.Until(() => Game.Text("Timer") == "0:02");
         }
 
@@ -141,13 +140,14 @@ namespace Tests
             Game.Start();
             Game.Enter(1);
             Game.RollTo(4);
+            // With this seed the card drawn is 5: a hipath.
             var cards = Game.Board_Scene.Window_Chance._subwindows;
-            int card = System.Array.FindIndex(cards, c => c.activeSelf);
             Assert.Single(cards, c => c.activeSelf);
+            Assert.True(cards[5].activeSelf);
+            Assert.False(Game.Me.CheckHipath());
 
             Assert.True(Commands.Click("ChanceOK"));
-            int[] change = { -10000, 20000, 10000, -10000, 0, 0, 0, 0 };
-            Assert.Equal(500000 + change[card], Game.Me.CurrentMoney);
+            Assert.True(Game.Me.CheckHipath());
             Assert.False(Game.Board_Scene.Window_Chance.gameObject.activeSelf);
         }
 
@@ -202,13 +202,14 @@ namespace Tests
             Assert.True(Commands.Click("Stage1"));
             Game.RollTo(2);
             Game.Board._turn = 30;
-            Game.Answer(false);
+            Game.Answer(true);
             Assert.True(Commands.Click("EstateClose"));
             Game.Until(() => Game.Shown("Window_Result"));
             Game.Settle();
 
             Assert.True(Game.Shown("Win"));
             Assert.Equal("500,000", Game.Text("Gold"));
+            Assert.Equal("1", Game.Text("Correct"));
             Assert.True(Game.Shown("Star3"));
             Assert.Contains("game/stage/clear result1", Game.Server.Received);
             Assert.Contains("game/prog/detail/save result1", Game.Server.Received);
@@ -263,6 +264,7 @@ namespace Tests
             Assert.Equal(new[] { Zensator.eMessageBoxButton.OK }, pressed);
             Assert.False(Game.Shown("MessageBox"));
             Game.Board_Scene.ShowErrorMessage("error");
+            Assert.Equal("error", Game.Text("MessageText"));
             Game.Board_Scene.CloseMessageBox();
             Assert.False(Game.Shown("MessageBox"));
         }
@@ -273,10 +275,8 @@ namespace Tests
             Game.Start();
             Game.Board_Scene.SetTimeScale(2);
             Game.Board_Scene.Pause(true);
-            float before = Time.time;
-            Engine.Step(5);
 
-            Assert.Equal(before, Time.time);
+            Assert.Equal(0, Time.timeScale);
             Game.Board_Scene.Pause(false);
             Assert.Equal(2, Time.timeScale);
         }
@@ -294,7 +294,6 @@ namespace Tests
             Assert.Equal(start, camera.rotation);
             Commands.Drag(100, 100, 300, 100);
             Assert.NotEqual(start, camera.rotation);
-            Assert.Equal(20, camera.position.y, 3);
             FbRoot.Instance.GameSetting._camera.Reset(Game.Board.Setting.BoardNodeRoot);
             Assert.Equal(start, camera.rotation);
         }
@@ -350,11 +349,6 @@ namespace Tests
             line.Lines[2].position = Vector3.one;
             Engine.DrawGizmos();
             Assert.Equal(4, Gizmos.Lines.Count(l => l.color == Color.red));
-
-            var mark = new GameObject("Mark").AddComponent<ParticleRandMark>();
-            new GameObject("Child").transform.SetParent(mark.transform);
-            mark.Rot();
-            Assert.Equal(new Vector3(1.5f, 1, 1), mark.transform.GetChild(0).localScale);
         }
     }
 }

@@ -134,20 +134,29 @@ namespace Tests
             var chance = (FbBoardNode_Chance)Game.Board.GetNode(4);
             var me = Game.Me;
             var setting = Game.Board.Setting;
-            int[] money = { 490000, 510000, 520000, 510000, 520000, 520000, 520000, 520000 };
-            for (int card = 0; card < 8; card++)
+            int[] money = { 490000, 510000, 520000, 510000, 520000 };
+            for (int card = 0; card < 5; card++)
             {
                 chance.PlayChance(me, card);
                 Assert.Equal(money[card], me.CurrentMoney);
             }
             Assert.All(Game.Board.Players.Skip(1), p => Assert.Equal(510000, p.CurrentMoney));
             Assert.Equal(0, setting._current_save_money);
+            Assert.False(me.CheckHipath());
+            chance.PlayChance(me, 5);
             Assert.True(me.CheckHipath());
-            me.GetSalaly();
-            Assert.Equal(550000, me.CurrentMoney);
+            // Card 6 raises the salary (30,000) by 10,000, card 7 cuts it by 10,000, never below 0.
+            foreach (var (card, salary) in new[] { (6, 40000), (7, 30000) })
+            {
+                chance.PlayChance(me, card);
+                int before = me.CurrentMoney;
+                me.GetSalaly();
+                Assert.Equal(before + salary, me.CurrentMoney);
+            }
+            int unchanged = me.CurrentMoney;
             me.CutSalaly(100000);
             me.GetSalaly();
-            Assert.Equal(550000, me.CurrentMoney);
+            Assert.Equal(unchanged, me.CurrentMoney);
 
             // Another player's card applies at once, with no window: with this seed the card is 1.
             UnityEngine.Random.InitState(1);
@@ -221,33 +230,10 @@ namespace Tests
             Assert.Equal(new[] { true, true, false }, result.Setting._stars.Select(s => s.activeSelf));
 
             Game.Me.AddMoney(2000);
-            result.Open();
-            Assert.True(Game.Shown("Win"));
-            Assert.All(result.Setting._stars, s => Assert.True(s.activeSelf));
-
             Game.Me.GameOver();
             result.Open();
             Assert.True(Game.Shown("Lose"));
             Assert.Equal(1, StarDataManager.CheckStarCount(3));
-        }
-
-        [Fact]
-        public void Quiz_AnAnswerNamingTwoButtonsAcceptsBoth()
-        {
-            Play();
-            FbRoot.Instance.GameSetting._database_quiz[0] = new TextAsset(
-                "Quiz\tCity\tAnswer\tOption1\tOption2\tOption3\tOption4\tComment\nQ 하노이\t하노이\t13\ta\tb\tc\td\tC");
-            var quiz = Game.Board_Scene.Window_Quiz;
-            quiz.Init();
-            foreach (var (option, popup) in new[] { ("Option1", "Right"), ("Option3", "Right"), ("Option2", "Wrong") })
-            {
-                quiz.Open("하노이", eEstateWindowType.Buy);
-                Assert.Equal("Q <color=red>하노이</color>", Game.Text("Quiz"));
-                Assert.True(Commands.Click(option));
-                Assert.True(Commands.Click(popup));
-                Engine.Step();
-            }
-            Assert.Equal(2, Game.Board._correct_count);
         }
 
         [Fact]

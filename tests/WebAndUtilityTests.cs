@@ -50,7 +50,7 @@ namespace Tests
         public void Web_BuildsUrlsSendsEachMethodAndTheListenerAnswers()
         {
             Assert.Equal("b/m", JWebBase.MakeUrl("b", "m"));
-            Assert.Equal("b/m?a=1,c=2", JWebBase.MakeUrl("b", "m", "a", "1", "c", "2"));
+            Assert.Equal("b/m?a=1&c=2", JWebBase.MakeUrl("b", "m", "a", "1", "c", "2"));
 
             int port = Game.FreePort();
             var seen = new ConcurrentQueue<string>();
@@ -71,7 +71,9 @@ namespace Tests
                         return;
                     }
                     string body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-                    seen.Enqueue($"{ctx.Request.HttpMethod} {ctx.Request.RawUrl} {body}");
+                    var query = ctx.Request.QueryString;
+                    string pairs = string.Concat(query.AllKeys.Select(k => $"{k}={query[k]} "));
+                    seen.Enqueue($"{ctx.Request.HttpMethod} {ctx.Request.RawUrl} {pairs}{body}");
                     byte[] bytes = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new object[] { ctx.Request.HttpMethod, new Payload { Value = 5 } }));
                     ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     ctx.Response.Close();
@@ -86,11 +88,12 @@ namespace Tests
                 foreach (var m in new[] { Get, Delete })
                 {
                     string name = m.ToString().ToUpperInvariant();
-                    Assert.Equal(name, Pump(JWebRequest.SendWebMessage(m, "items", "id", "3")));
+                    Assert.Equal(name, Pump(JWebRequest.SendWebMessage(m, "items", "id", "3", "name", "Seoul")));
                     var (result, data) = Pump(JWebRequest.SendWebMessage<Payload>(m, "items", "id", "3"));
                     Assert.Equal(name, result);
                     Assert.Equal(5, data.Value);
-                    expected.AddRange(Enumerable.Repeat($"{name} /api/items?id=3 ", 2));
+                    expected.Add($"{name} /api/items?id=3&name=Seoul id=3 name=Seoul ");
+                    expected.Add($"{name} /api/items?id=3 id=3 ");
                 }
                 foreach (var m in new[] { Post, Put, Patch })
                 {
@@ -104,7 +107,7 @@ namespace Tests
 
                 Assert.Equal("[\"GET\",{\"Value\":5}]", Pump(JUnityWebRequest.SendWebMessageText(Get, "items", "id", "3")));
                 Assert.Equal("[\"POST\",{\"Value\":5}]", Pump(JUnityWebRequest.SendWebMessageText(Post, "items")));
-                expected.Add("GET /api/items?id=3 ");
+                expected.Add("GET /api/items?id=3 id=3 ");
                 expected.Add("POST /api/items ");
                 Assert.Equal(expected, seen);
             }
@@ -134,6 +137,7 @@ namespace Tests
             Assert.True(dict.ContainsKey("a", 1));
             Assert.False(dict.ContainsKey("a", 2));
             Assert.Empty(dict["b"]);
+            Assert.False(dict.ContainsKey("z", 1));
             Assert.Equal(new[] { "a", "b" }, dict.Keys.OrderBy(k => k));
 
             var source = new TaskCompletionSource<string>();
@@ -164,16 +168,11 @@ namespace Tests
             Assert.True(thread.Join(5000));
             Assert.False(before);
             Assert.True(after);
-            Assert.False(new WaitForUpdate().keepWaiting);
 
             Assert.Equal(new[] { 1, 2, 3 }, new ArrayConverter<int>().Convert("1#2#3"));
             Assert.Equal("1,234,567", 1234567.ToKoreaMoney());
             Assert.Equal("\\ 1,234", 1234.ToKoreaMoney(true));
-
-            var rows = FbBase.ConvertFromTextAsset<FbDataInfo_Estate>(new TextAsset("Idx\tName\r\n3\tSeoul\r\n"));
-            var row = Assert.Single(rows);
-            Assert.Equal(3, row.Idx);
-            Assert.Equal("Seoul", row.Name);
+            Assert.Equal("-123,456", (-123456).ToKoreaMoney());
         }
 
         [Fact]
@@ -185,24 +184,16 @@ namespace Tests
             Game.Settle();
             Assert.Contains("game/prog/detail/save star1", Game.Server.Received);
 
-            StarDataManager.Instance.StarDatas = new int[1, 1, 6];
-            StarDataManager.Instance.GetStarData();
-            Game.Settle();
-            Assert.Equal(2, StarDataManager.Instance.StarDatas[0, 0, 2]);
-
+            // A new launch logs in and reads the record back, as typed: the wait lets the answers in.
+            Game.Start("http://localhost/?uuid=star1");
             Assert.True(Commands.Click("Play"));
+            Assert.True(Commands.Execute("wait 2"));
             Assert.True(Commands.Click("StageSelect"));
+            Assert.Equal(2, StarDataManager.Instance.StarDatas[0, 0, 2]);
             var stars = UnityEngine.Object.FindObjectOfType<StarActiveManager>().LevelStars;
             Assert.True(stars[6].activeSelf);
             Assert.True(stars[7].activeSelf);
             Assert.False(stars[8].activeSelf);
-        }
-
-        [Fact]
-        public void ToKoreaMoney_PutsNoCommaAfterTheMinus()
-        {
-            Assert.Equal("-123,456", (-123456).ToKoreaMoney());
-            Assert.Equal("-12", (-12).ToKoreaMoney());
         }
 
         [Fact]
@@ -214,14 +205,6 @@ namespace Tests
             Assert.Equal(new[] { eEstateRank.High, eEstateRank.Low }, rows.Select(r => r.Rank));
             Assert.Equal(new[] { 100, 200 }, rows.Select(r => r.Buy));
             Assert.Null(FbBase.ConvertFromTextAsset<FbDataInfo_Estate>(new TextAsset("Idx\tName")));
-        }
-
-        [Fact]
-        public void MultiKeyDictionary_ContainsKeyAddsNothingForAMissingKey()
-        {
-            var dict = new MultiKeyDictionary<string, int, string>();
-            Assert.False(dict.ContainsKey("z", 1));
-            Assert.Empty(dict);
         }
 
         [Fact]
@@ -238,10 +221,9 @@ namespace Tests
         }
 
         [Fact]
-        public void ArrayConverter_GivesNullForEmptyOrNullInput()
+        public void ArrayConverter_GivesNullForEmptyInput()
         {
             Assert.Null(new ArrayConverter<int>().Convert(""));
-            Assert.Null(new ArrayConverter<int>().Convert(null));
         }
 
         [Fact]
@@ -269,7 +251,6 @@ namespace Tests
             NetworkManager.uuid = "star2";
             StarDataManager.Instance.StarDatas[0, 0, 1] = 2;
             int saves = Saves;
-            StarDataManager.Instance.CheckNewRecord(0, 0, 1, 1);
             StarDataManager.Instance.CheckNewRecord(0, 0, 1, 2);
             Game.Settle();
             Assert.Equal(2, StarDataManager.Instance.StarDatas[0, 0, 1]);

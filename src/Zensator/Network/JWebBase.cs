@@ -28,7 +28,7 @@ namespace Zensator.Network
 				{
 					if (i > 0)
 					{
-						ret += ",";
+						ret += "&";
 					}
 					ret +=  $"{segments[i]}={segments[i + 1]}";
 				}

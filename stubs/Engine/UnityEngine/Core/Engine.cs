@@ -57,7 +57,7 @@ namespace UnityEngine
             return done();
         }
 
-        private static int FramesFor(float seconds)
+        public static int FramesFor(float seconds)
         {
             return Math.Max(0, (int)Math.Ceiling(seconds / FrameTime - 1e-4));
         }
