@@ -256,7 +256,7 @@ namespace Tests
         {
             Game.Start();
             var pressed = new System.Collections.Generic.List<Zensator.eMessageBoxButton>();
-            Game.Board_Scene.ShowMessageBox(Zensator.eMessageBoxType.OK, "hello", pressed.Add);
+            Game.Board_Scene.ShowMessageBox(Zensator.eMessageBoxType.None, "hello", pressed.Add);
 
             Assert.Equal("hello", Game.Text("MessageText"));
             Assert.True(Commands.Click("OK"));

@@ -5,10 +5,6 @@ namespace Zensator
     public enum eLogColor
     {
         CLEAR,
-        RED,
-        GREEN,
-        BLUE,
-        YELLOW,
     }
 
     /// <summary>
@@ -27,18 +23,11 @@ namespace Zensator
         }
 
         /// <summary>
-        /// CLEAR writes the text as it is; other colors wrap it in a rich-text color tag.
+        /// CLEAR writes the text as it is.
         /// </summary>
         public static void ColorWrite(eLogColor color, string text)
         {
-            if (color == eLogColor.CLEAR)
-            {
-                Debug.Log(text);
-            }
-            else
-            {
-                Debug.Log($"<color={color.ToString().ToLowerInvariant()}>{text}</color>");
-            }
+            Debug.Log(text);
         }
     }
 }

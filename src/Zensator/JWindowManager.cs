@@ -7,7 +7,6 @@ namespace Zensator
     public enum eMessageBoxType
     {
         None,
-        OK,
     }
 
     public enum eMessageBoxButton

@@ -16,13 +16,7 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Transform parent)
         {
-            GameObject sourceRoot = original as GameObject ?? (original as Component)?._gameObject;
-            if (sourceRoot == null)
-            {
-                Object copy = original.CloneShallow();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject sourceRoot = (GameObject)original;
 
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(sourceRoot, map, sourceRoot.name + "(Clone)");
@@ -44,7 +38,7 @@ namespace UnityEngine
                 root.transform.rotation = sourceRoot.transform.rotation;
             }
             Lifecycle.ActivateTree(root);
-            return original is GameObject ? root : map[original];
+            return root;
         }
 
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, string name)

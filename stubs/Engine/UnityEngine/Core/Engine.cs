@@ -64,7 +64,6 @@ namespace UnityEngine
 
         private static void Frame()
         {
-            Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.s_time += Time.deltaTime;
             Time.frameCount++;
@@ -161,11 +160,6 @@ namespace UnityEngine
         {
             Input.QueueButton(button, false);
         }
-
-        public static void SetTouches(params Touch[] touches)
-        {
-            Input.QueueTouches(touches);
-        }
     }
 
     // Runs posted callbacks (e.g. awaited task continuations) in the frame, on the loop's thread.
@@ -179,11 +173,6 @@ namespace UnityEngine
             {
                 SynchronizationContext.SetSynchronizationContext(this);
             }
-        }
-
-        public override SynchronizationContext CreateCopy()
-        {
-            return this;
         }
 
         public override void Post(SendOrPostCallback d, object state)

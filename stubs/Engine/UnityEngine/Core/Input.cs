@@ -1,11 +1,11 @@
-// Stand-in for the Unity engine: UnityEngine.Input and Touch (fed through Engine.MouseMove/MouseDown/MouseUp/SetTouches).
+// Stand-in for the Unity engine: UnityEngine.Input and Touch (fed through Engine.MouseMove/MouseDown/MouseUp).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public struct Touch
     {
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
     }
 
     public static class Input
@@ -13,14 +13,12 @@ namespace UnityEngine
         private const int Buttons = 3;
         private static readonly bool[] s_down = new bool[Buttons];
         private static readonly bool[] s_up = new bool[Buttons];
-        private static readonly bool[] s_held = new bool[Buttons];
         private static Vector3 s_mousePosition;
         private static Vector2 s_mouseDelta;
-        private static Touch[] s_touches = new Touch[0];
+        private static readonly Touch[] s_touches = new Touch[0];
 
         private static Vector3 s_pendingMousePosition;
         private static readonly List<(int button, bool down)> s_pendingButtons = new List<(int, bool)>();
-        private static Touch[] s_pendingTouches;
 
         public static Vector3 mousePosition
         {
@@ -35,11 +33,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button)
         {
             return button >= 0 && button < Buttons && s_up[button];
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button >= 0 && button < Buttons && s_held[button];
         }
 
         public static float GetAxis(string axisName)
@@ -75,11 +68,6 @@ namespace UnityEngine
             s_pendingButtons.Add((button, down));
         }
 
-        internal static void QueueTouches(Touch[] touches)
-        {
-            s_pendingTouches = touches ?? new Touch[0];
-        }
-
         internal static void BeginFrame()
         {
             for (int i = 0; i < Buttons; i++)
@@ -98,20 +86,13 @@ namespace UnityEngine
                 if (down)
                 {
                     s_down[button] = true;
-                    s_held[button] = true;
                 }
                 else
                 {
                     s_up[button] = true;
-                    s_held[button] = false;
                 }
             }
             s_pendingButtons.Clear();
-            if (s_pendingTouches != null)
-            {
-                s_touches = s_pendingTouches;
-                s_pendingTouches = null;
-            }
         }
 
         internal static void Reset()
@@ -120,14 +101,11 @@ namespace UnityEngine
             {
                 s_down[i] = false;
                 s_up[i] = false;
-                s_held[i] = false;
             }
             s_mousePosition = Vector3.zero;
             s_pendingMousePosition = Vector3.zero;
             s_mouseDelta = Vector2.zero;
             s_pendingButtons.Clear();
-            s_touches = new Touch[0];
-            s_pendingTouches = null;
         }
     }
 }

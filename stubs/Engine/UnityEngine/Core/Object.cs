@@ -68,18 +68,6 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
-        internal Object CloneShallow()
-        {
-            var copy = (Object)MemberwiseClone();
-            copy._destroyed = false;
-            return copy;
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent);

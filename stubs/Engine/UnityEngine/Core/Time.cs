@@ -7,8 +7,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; }
 
-        public static float unscaledDeltaTime { get; internal set; }
-
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
         public static float time
@@ -24,7 +22,6 @@ namespace UnityEngine
         {
             s_time = 0;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
             frameCount = 0;

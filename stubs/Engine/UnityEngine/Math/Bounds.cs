@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Bounds (an axis-aligned box).
-using System.Globalization;
-
 namespace UnityEngine
 {
     public struct Bounds
@@ -29,11 +27,6 @@ namespace UnityEngine
             Vector3 hi = new Vector3(Mathf.Max(a1.x, b1.x), Mathf.Max(a1.y, b1.y), Mathf.Max(a1.z, b1.z));
             center = (lo + hi) * 0.5f;
             extents = (hi - lo) * 0.5f;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", center, extents);
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Quaternion (left-handed, Euler order Z, X, Y as in Unity).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -194,11 +193,6 @@ namespace UnityEngine
                 v.x + q.w * tx + (q.y * tz - q.z * ty),
                 v.y + q.w * ty + (q.z * tx - q.x * tz),
                 v.z + q.w * tz + (q.x * ty - q.y * tx));
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }

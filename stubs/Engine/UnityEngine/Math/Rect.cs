@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Rect.
-using System.Globalization;
-
 namespace UnityEngine
 {
     public struct Rect
@@ -16,11 +14,6 @@ namespace UnityEngine
             this.y = y;
             this.width = width;
             this.height = height;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
         }
     }
 }

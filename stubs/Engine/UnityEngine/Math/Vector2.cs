@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Vector2.
-using System.Globalization;
-
 namespace UnityEngine
 {
     public struct Vector2
@@ -18,10 +16,5 @@ namespace UnityEngine
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-        }
     }
 }

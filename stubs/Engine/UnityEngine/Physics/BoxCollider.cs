@@ -7,7 +7,6 @@ namespace UnityEngine
 
         public Vector3 size
         {
-            get => m_Size;
             set => m_Size = value;
         }
 

@@ -1,9 +1,9 @@
-// Stand-in for the Unity engine: Screen (size in pixels, set by the host).
+// Stand-in for the Unity engine: Screen (size in pixels).
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 }

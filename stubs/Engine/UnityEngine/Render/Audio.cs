@@ -8,18 +8,15 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private AudioClip m_Clip;
-        private bool m_Loop;
 
         public AudioClip clip
         {
-            get { return m_Clip; }
             set { m_Clip = value; }
         }
 
         public bool loop
         {
-            get { return m_Loop; }
-            set { m_Loop = value; }
+            set { }
         }
 
         public void Play()
@@ -29,11 +26,6 @@ namespace UnityEngine
                 return;
             }
             Debug.Log("[Sound] " + m_Clip.name);
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)

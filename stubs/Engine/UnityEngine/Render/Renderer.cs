@@ -51,13 +51,11 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        private Sprite m_Sprite;
         private Color m_Color = Color.white;
 
         public Sprite sprite
         {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
+            set { }
         }
 
         public Color color
@@ -69,12 +67,9 @@ namespace UnityEngine
 
     public class SpriteMask : Renderer
     {
-        private Sprite m_Sprite;
-
         public Sprite sprite
         {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
+            set { }
         }
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine.EventSystems
                 {
                     continue;
                 }
-                raycastResults.Add(new RaycastResult { gameObject = graphic.gameObject });
+                raycastResults.Add(new RaycastResult());
             }
         }
 
@@ -61,6 +61,5 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject;
     }
 }

@@ -3,22 +3,17 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        private Color m_Color = Color.white;
-        private bool m_RaycastTarget = true;
-
         // Set by the host: where the graphic lies on the screen, in pixels. Empty (never hit) by default.
         public Rect screenRect;
 
         public virtual Color color
         {
-            get { return m_Color; }
-            set { m_Color = value; }
+            set { }
         }
 
         public virtual bool raycastTarget
         {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
+            get { return true; }
         }
     }
 
