@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -320,6 +321,11 @@ namespace Tests
             background.SpeedCircleMove = 1;
             Engine.Run(1);
             Assert.NotEqual(0, quad.localPosition.x, 3);
+
+            // Reset with the quad gone makes a new one.
+            Object.DestroyImmediate(quad.gameObject);
+            Assert.True(Task.Run(background.Reset).Wait(10000));
+            Assert.True(background.BackgroundObject != null);
         }
 
         [Fact]

@@ -536,7 +536,8 @@ namespace ZALRELIO
 
         public void OnDisable()
         {
-            BackgroundObject.SetActive(false);
+            if (BackgroundObject != null)
+                BackgroundObject.SetActive(false);
             FlagValidationRequirement = false;
         }
 
@@ -566,7 +567,9 @@ namespace ZALRELIO
                     background.CheckObject(true);
                 }
                 
-                for (var i = 0;; i++)
+                // The search stops after as many names as the scene has objects.
+                var count = FindObjectsOfType<Transform>().Length;
+                for (var i = 0; i < count; i++)
                 {
                     _name = "Background_" + i;
                     
@@ -581,6 +584,9 @@ namespace ZALRELIO
                 {
                     background.CheckObject(false);
                 }
+
+                // With no leftover quad, a new one is made.
+                CreatedBackground();
             }
 
             _camera = gameObject.GetComponent<Camera>();
