@@ -58,6 +58,21 @@ namespace Tests
             // The next player rolls the same debug value by itself and buys the estate.
             Game.Until(() => Game.Board.CurrentPlayer == Game.Other);
             Game.Until(() => Game.Board.GetNode(3).Owner == Game.Other);
+
+            // The local forward reads back what was set.
+            Game.Me.LocalForwardDirection = Vector3.right;
+            Assert.True(Vector3.Distance(Vector3.right, Game.Me.LocalForwardDirection) < 0.001f);
+
+            // The dice shown in front of a turned camera slot turn their face to it (no roll runs).
+            Game.Board.StopAllCoroutines();
+            var dice = Game.Board.DiceManager;
+            var die = dice.GetComponentsInChildren<FbDice>()[0];
+            var slot = new GameObject("Slot").transform;
+            slot.rotation = Quaternion.Euler(30, 60, 0);
+            dice._forward_camera_pos = new[] { slot, slot };
+            dice.StartCoroutine(dice.coroutine_animation_dice());
+            Engine.Run(2.5f);
+            Assert.True(Mathf.Abs(Quaternion.Dot(Quaternion.Euler(dice.GetRotationBySide(0)), die.transform.localRotation)) > 0.9999f);
         }
 
         [Fact]
@@ -98,6 +113,9 @@ namespace Tests
             Assert.Equal("1", Game.Text("P1Estate"));
             Assert.NotNull(node.GetComponentInChildren<FbEffectLine>());
             Assert.Equal(1, Game.Board.Players.Count(p => p.GetCapital(eBoardNodeType.Estate).Length == 1));
+
+            // A city with no quiz opens the window without one.
+            Game.Board_Scene.Window_Quiz.Open("-", eEstateWindowType.Buy);
         }
 
         [Fact]

@@ -188,10 +188,15 @@ namespace Tests
         public void Vacation_WithoutADoubleThePlayerWaits()
         {
             Play();
-            Game.RollTo(8);
+            // A double lands there; the vacation roll is no double, so no double notice follows.
+            Game.Roll(8, true);
+            Game.Until(() => Game.Shown("VacationInfo"));
+            Game.Board.DiceManager._debug_double = false;
             UnityEngine.Random.InitState(0);
             Assert.True(Commands.Click("VacationOK"));
             Game.Until(() => Game.Board.CurrentPlayer != Game.Me);
+            Engine.Step();
+            Assert.False(Game.Shown("Double"));
             Assert.Equal(3, Game.Me._turn_lock);
 
             Game.Until(() => Game.Shown("VacationInfo"), 120);

@@ -319,6 +319,8 @@ namespace Zensator.DreamBoardGame
 
                         // 더블이 true 일 경우 1회 더 루프
                     } while (DiceManager.IsDouble);
+                    // A vacation roll may end the loop after a double; no notice carries over.
+                    Double = false;
                     #endregion
                 }
                 #endregion

@@ -150,8 +150,8 @@ namespace Zensator.DreamBoardGame
 
         public virtual Vector3 LocalForwardDirection
         {
-            // Converts world forward into this transform's local space.
-            get => transform.worldToLocalMatrix.MultiplyVector(transform.forward);
+            // Forward in the parent's space, the same space the setter writes.
+            get => transform.localRotation * Vector3.forward;
             set => transform.localRotation = Quaternion.LookRotation(value);
         }
 

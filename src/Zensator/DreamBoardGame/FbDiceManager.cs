@@ -75,7 +75,7 @@ namespace Zensator.DreamBoardGame
                 _dices[i].transform.DOLocalMove(Vector3.zero, duration).SetEase(ease);
                 // The rotation comes from the face the die rolled, so it turns that face toward
                 // the camera.
-                _dices[i].transform.DORotate(GetRotationBySide(i), duration).SetEase(ease);
+                _dices[i].transform.DOLocalRotate(GetRotationBySide(i), duration).SetEase(ease);
             }
 
             // The dice stay in front of the camera for fifty seconds before they are hidden.

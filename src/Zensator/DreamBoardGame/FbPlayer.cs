@@ -146,7 +146,7 @@ namespace Zensator.DreamBoardGame
             {
                 var currentPosition = this.LocalPosition;
                 var nextNodePosition = CurrentBoardGame.GetNodePosition(_nextNodeIndex);
-                var step = Setting.MoveSpeed * Time.fixedDeltaTime;
+                var step = Setting.MoveSpeed * Time.deltaTime;
 
                 currentPosition = Vector3.MoveTowards(currentPosition, nextNodePosition, step);
 
@@ -165,6 +165,7 @@ namespace Zensator.DreamBoardGame
                         _moving = false;
                         OnArrivedNode(CurrentBoardGame.GetNode(_nextNodeIndex));
                         _animator.SetBool("Walk", false);
+                        yield break;
                     }
                     else
                     {

@@ -66,6 +66,9 @@ namespace Zensator.DreamBoardGame
 
             // 퀴즈 정보 해당 도시에 일치하는 정보만 추출
             FbDataInfo_Quiz[] quizzes = _database_quiz.Where(w => w.City == city_name).ToArray();
+            // A city with no quiz leaves the window as it is with no quiz data.
+            if (quizzes.IsNullOrEmpty())
+                return;
 
             // 퀴즈 랜덤하게 추출 및 데이터 세팅
             FbDataInfo_Quiz data = quizzes[UnityEngine.Random.Range(0, quizzes.Length)];
