@@ -242,6 +242,8 @@ namespace Tests
             Assert.Equal("WrongUse", Pump(JWebRequest.SendWebMessage(Get, "items", new Payload())));
             Assert.Equal(("WrongUse", (Payload)null), Pump(JWebRequest.SendWebMessage<Payload>(Patch, "items")));
             Assert.Equal(("WrongUse", (Payload)null), Pump(JWebRequest.SendWebMessage<Payload>(Delete, "items", new Payload())));
+            // Nothing listens there: the failed request gives no result.
+            Assert.Null(Pump(JUnityWebRequest.SendWebMessage(Get, "items")));
         }
 
         [Fact]

@@ -51,7 +51,8 @@ namespace Zensator.Network
 		public static string ParseWebResponse(string request)
 		{
 			var response = JsonConvert.DeserializeObject<object[]>(request);
-			return response[0] as string;
+			// An empty answer (a failed request) gives no result.
+			return response?[0] as string;
 		}
 
 		public static (string, T) ParseWebResponse<T>(string response)

@@ -134,8 +134,11 @@ namespace Zensator.Network
 				default:
 					return "";
 		    }
-		    var dh = await SendWebRequest(req);
-		    return dh != null ? dh.text : "";
+		    using (req)
+		    {
+			    var dh = await SendWebRequest(req);
+			    return dh != null ? dh.text : "";
+		    }
 	    }
 
 	    public static async Task<string> SendWebMessage(eWebRequestMethod method_type, string method_name, params string[] parameters)
@@ -194,8 +197,11 @@ namespace Zensator.Network
 			    default:
 				    return "";
 		    }
-		    var dh = await SendWebRequest(req);
-			return dh != null ? dh.text : "";
+		    using (req)
+		    {
+			    var dh = await SendWebRequest(req);
+			    return dh != null ? dh.text : "";
+		    }
 	    }
 
 	    public static async Task<string> SendWebMessage(eWebRequestMethod method_type, string method_name, object data1, object data2 = null)
