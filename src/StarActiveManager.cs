@@ -11,7 +11,7 @@ public class StarActiveManager : MonoBehaviour
 
     public void InitStars()
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < StarDataManager.MAX_LEVEL; i++)
         {
             for (int j = 0; j < 3; j++)
             {

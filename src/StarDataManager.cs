@@ -90,7 +90,7 @@ public class StarDataManager : MonoBehaviour
         Debug.Log("[송신할 데이터] " + jsonData.ToString());
 
         WWWForm form = new WWWForm();
-        form.AddField("gameId", 6);
+        form.AddField("gameId", NetworkManager.GameId);
         // The whole stored JSON is sent, not just the changed level.
         form.AddField("starData", jsonData.ToString());
         form.AddField("uuid", NetworkManager.uuid);
@@ -123,7 +123,7 @@ public class StarDataManager : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         form.AddField("uuid", NetworkManager.uuid);
-        form.AddField("gameId", 6);
+        form.AddField("gameId", NetworkManager.GameId);
 
         yield return SingletonDonDestoryMono<NetworkManager>.Instance.StartCoroutine(
             NetworkManager.GameConnect(getPath, form, data =>
