@@ -431,8 +431,7 @@ namespace Zensator.DreamBoardGame
         /// </summary>
         public IEnumerator coroutine_PlayerMovement()
         {
-            FbPlayer current = CurrentPlayer;
-            yield return current.coroutine_StepNode(DiceManager.DiceValue);
+            yield return CurrentPlayer.coroutine_StepNode(DiceManager.DiceValue);
             yield return null;
         }
 

@@ -406,14 +406,13 @@ namespace Zensator.DreamBoardGame
         public bool BuyEstate(bool sale = false)
         {
             var node = CurrentNode as FbBoardNode_Estate;
-            var d = node.DataInfo;
             
             // A sale halves the price with integer division, e.g. 15 becomes 7.
-            var b = PayMoney(d.Buy / (sale ? 2  : 1));
+            var b = PayMoney(node.DataInfo.Buy / (sale ? 2  : 1));
 
             if (b == true)
             {
-                _capitals.Add(node as FbBoardNode);
+                _capitals.Add(node);
                 node.Owner = this;
                 _ui_estate.text = _capitals.Count().ToString();
                 PlayTextEffect(_ui_estate.transform, 1, _ui_estate.fontSize);

@@ -84,8 +84,6 @@ namespace Zensator.DreamBoardGame
                 Setting._build_root.SetActive(false);
                 Setting._complete_root.SetActive(false);
 
-                FbBoardNode_Estate current_node = (FbBoardNode_Estate)CurrentBoardGame.CurrentPlayer.CurrentNode;
-
                 switch (type)
                 {
                     case eEstateWindowType.Buy:
@@ -118,7 +116,7 @@ namespace Zensator.DreamBoardGame
                         
                         // Shows the complete panel when a hotel exists or when the node has no
                         // villa object to build.
-                        if(current_node._build_hotel || current_node._villa == null)
+                        if(node._build_hotel || node._villa == null)
                         {
                             Setting._complete_root.SetActive(true);
                         }
@@ -130,11 +128,11 @@ namespace Zensator.DreamBoardGame
 
                             // The icon shows the next level in order: villa, then building, then
                             // hotel.
-                            if (!current_node._build_villa)
+                            if (!node._build_villa)
                                 Setting._build_img.sprite = Setting._villa_icon;
-                            else if (!current_node._build_building)
+                            else if (!node._build_building)
                                 Setting._build_img.sprite = Setting._building_icon;
-                            else if (!current_node._build_hotel)
+                            else if (!node._build_hotel)
                                 Setting._build_img.sprite = Setting._hotel_icon;
 
                             // Building is priced at the estate's full buy price.

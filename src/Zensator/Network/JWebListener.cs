@@ -71,8 +71,7 @@ namespace Zensator.Network
 		{
 		    return await Task.Run(() =>
 		    {
-		        HttpStatusCode ret = HttpStatusCode.OK;
-			    return ret;
+		        return HttpStatusCode.OK;
 		    });
 		}
 
