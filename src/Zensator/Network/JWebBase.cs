@@ -48,11 +48,11 @@ namespace Zensator.Network
 	public static partial class JWebBase
 	{
 		/* response methods */
-		public static string ParseWebResponse(string request)
+		public static string ParseWebResponse(string response)
 		{
-			var response = JsonConvert.DeserializeObject<object[]>(request);
+			var obj_res = JsonConvert.DeserializeObject<object[]>(response);
 			// An empty answer (a failed request) gives no result.
-			return response?[0] as string;
+			return obj_res?[0] as string;
 		}
 
 		public static (string, T) ParseWebResponse<T>(string response)
