@@ -9,7 +9,7 @@ using Zensator.DreamBoardGame;
 namespace Tests
 {
     /// <summary>
-    /// One test a job of ../shared/JOBS.md, started as the user starts it.
+    /// One test for each thing the game offers, started as the user starts it.
     /// </summary>
     public class JobTests
     {

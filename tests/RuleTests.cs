@@ -8,7 +8,7 @@ using Zensator.DreamBoardGame;
 namespace Tests
 {
     /// <summary>
-    /// The rules, branches and error paths the jobs rest on.
+    /// The rules, branches and error paths the game rests on.
     /// </summary>
     public class RuleTests
     {

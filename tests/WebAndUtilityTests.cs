@@ -19,7 +19,7 @@ using Zensator.Network;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 21 (web client and listener), 22 (utilities) and 14 (star records), and the rules they rest on.
+    /// The web client and listener, the utilities and the star records, and the rules they rest on.
     /// </summary>
     public class WebAndUtilityTests
     {
